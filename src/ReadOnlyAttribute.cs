@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute only; it has no members.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute
+{
+
+}
