@@ -39,8 +39,15 @@ public class ChristmasTreeRoom : MonoBehaviour {
             christmasTree.transform.GetChild(index).gameObject.SetActive(!SGamePackageSave.GetInstance().m_CardGameDone);
         }
     }
+    /// <summary>
+    /// The popup's play button goes to the card game, its close button hides it.
+    /// </summary>
     public void showPopup()
     {
-        
+        if (SGamePackageSave.GetInstance().m_CardGameDone)
+            return;
+        popupChristmasTree.SetActive(true);
+        popupChristmasTree.GetComponent<PopUpMarketGems>().acceptBuy = () => GameObject.Find("Canvas/MainScreen").GetComponent<MainScreenCtrl>().GotoCardGame();
+        popupChristmasTree.GetComponent<PopUpMarketGems>().noAcceptBuy = () => popupChristmasTree.SetActive(false);
     }
 }

@@ -282,8 +282,16 @@ public class ControllerRoom : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// End of a bed idle: the next one follows after time seconds while the pet waits awake in bed.
+    /// </summary>
     public void endIdleBed()
     {
+        endIdlePocoyo();
+        if (lightBed && gameObject.activeInHierarchy)
+        {
+            startCoroutinePocoyo();
+        }
     }
 
     void pocoyoTV()
@@ -476,16 +484,41 @@ public class ControllerRoom : MonoBehaviour
             onNameTag("null", null);
         }
     }
+    /// <summary>
+    /// End of a guitar loop: after loopsGuitar loops the pet puts the guitar away.
+    /// </summary>
     public void endLoop()
     {
+        if (getProp != GUITAR)
+            return;
+        if (loops < loopsGuitar)
+        {
+            loops += 1;
+        }
+        else
+        {
+            loops = 1;
+            exitAction();
+        }
     }
 
+    /// <summary>
+    /// Plays a bed idle (timeCorutine) after time seconds in bed.
+    /// </summary>
     public void startCoroutinePocoyo()
     {
+        stopCoroutinePocoyo();
+        courotine = timeCorutine();
+        theCourutine = StartCoroutine(courotine);
     }
 
     public void stopCoroutinePocoyo()
     {
+        if (theCourutine != null)
+        {
+            StopCoroutine(theCourutine);
+            theCourutine = null;
+        }
     }
 
     IEnumerator timeCorutine()

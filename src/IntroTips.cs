@@ -60,7 +60,7 @@ public class IntroTips : MonoBehaviour
 		loadText = loadingText.text;
 		// animPocoyoColorWheel and animPocoyo are used without null checks here and in retryLoad,
 		// unlike in Start.
-		animPocoyoColorWheel.GetComponent<UIRotationTween> ().stop ();
+		animPocoyoColorWheel.GetComponent<UIRotationTween> ().Stop ();
 		animPocoyo.GetComponent<Animator> ().enabled = false;
 		animPocoyo.GetComponent<Image> ().sprite = errorLoadingSprite;
 		if (loadingText) {

@@ -134,7 +134,7 @@ public class InventoryData
     /// Duplicates are ignored, so an owned item keeps its first isNew value. The same holds for
     /// caps, shirts and pants.
     /// </summary>
-    public void addDisguise(int id, bool fromChest) 
+    public void addDisguise(int id, bool fromChest = false) 
     { 
         if (disguises.FindIndex(item => item.IdCloth == id) < 0)
         {
@@ -144,7 +144,7 @@ public class InventoryData
             disguises.Add(cloth);
         }
     }
-    public void addCaps(int id, bool fromChest)
+    public void addCaps(int id, bool fromChest = false)
     {
         if (caps.FindIndex(item => item.IdCloth == id) < 0)
         {
@@ -155,7 +155,7 @@ public class InventoryData
         }
     }
 
-    public void addShirts(int id, bool fromChest)
+    public void addShirts(int id, bool fromChest = false)
     {
         if (shirts.FindIndex(item => item.IdCloth == id) < 0)
         {
@@ -166,7 +166,7 @@ public class InventoryData
         }
     }
 
-    public void addPants(int id, bool fromChest)
+    public void addPants(int id, bool fromChest = false)
     {
         if (pants.FindIndex(item => item.IdCloth == id) < 0)
         {

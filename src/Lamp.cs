@@ -44,6 +44,9 @@ public class Lamp : MonoBehaviour {
 	}
 
 	void switchLight(){
+		if (controllerRoom != null) {
+			controllerRoom.turnOnOffLight ();
+		}
 	}
 
 	/// <summary>

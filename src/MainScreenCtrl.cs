@@ -1105,6 +1105,19 @@ public class MainScreenCtrl : MonoBehaviour {
 		
 	}
 
+	public void GotoCardGame()
+	{
+		SAdsManager.GetInstance().HideBanner();
+		SAdsManager.GetInstance().ShowInterstitial(false);
+		Fade.PlayTween ();
+
+		Fade.OnCompleted.AddListener(()=>{
+			GoToScreens(TypeScreen.TS_CARDGAME);
+		});
+
+		SSaveLoad.save();
+	}
+
 	public void GotoRoomTVFeature()
 	{
 		GotoGameRoom (4);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using ParametersDataGame;
+using static ParametersDataGame;
 
 /// <summary>
 /// One row of the gems market; Item selects which offer it shows and is set before Start runs.

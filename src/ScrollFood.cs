@@ -108,7 +108,7 @@ public class ScrollFood : MonoBehaviour
             // is rebuilt with one fewer slot. The break skips the rest of this pass.
             if(_image == null){
                 Destroy(listFood[i]);
-                SGamePackageSave.GetInstance().m_inventory.removeFood(i,true);
+                SGamePackageSave.GetInstance().m_inventory.removeFood(_listInventoryFood[i].IdFood,true);
                 listFood.RemoveAt(i);
                 _valueVerifyDelete = true;
                 break;

@@ -32,19 +32,19 @@ public class UICloserValues : MonoBehaviour
         if (Sleep != null)
         {
             // Clamp01 keeps the fill in 0..1 even if a stored stat goes past 100 or below 0.
-            Sleep.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_sleep / 100);
+            Sleep.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_sleep / 100f);
         }
         if (Hygiene != null)
         {
-            Hygiene.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hygiene / 100);
+            Hygiene.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hygiene / 100f);
         }
         if (Hungry != null)
         {
-            Hungry.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hungry / 100);
+            Hungry.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hungry / 100f);
         }
         if (Happiness != null)
         {
-            Happiness.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_happiness / 100);
+            Happiness.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_happiness / 100f);
         }
 	}
 
@@ -80,19 +80,19 @@ public class UICloserValues : MonoBehaviour
     {
         if (Sleep != null)
         {
-            Sleep.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_sleep / 100);
+            Sleep.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_sleep / 100f);
         }
         if (Hygiene != null)
         {
-            Hygiene.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hygiene / 100);
+            Hygiene.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hygiene / 100f);
         }
         if (Hungry != null)
         {
-            Hungry.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hungry / 100);
+            Hungry.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_hungry / 100f);
         }
         if (Happiness != null)
         {
-            Happiness.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_happiness / 100);
+            Happiness.fillAmount = Mathf.Clamp01(SGamePackageSave.GetInstance().m_happiness / 100f);
         }
 
         // Particles mark a rise only; a negative amount still redraws the bars but emits nothing,

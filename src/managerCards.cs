@@ -88,7 +88,7 @@ public class managerCards : MonoBehaviour
             imageCards[4].UID = unlockedDisgueses[clothes];
         }
 
-        short level = SGamePackageSave.GetInstance().m_Level;
+        uint level = SGamePackageSave.GetInstance().m_Level;
         List <FoodDataItem.FoodItem> unlockedFoods = new List<FoodDataItem.FoodItem>();
         
         // Foods from every level from 1 up to the player's level are eligible; at level 0 the list
@@ -137,7 +137,7 @@ public class managerCards : MonoBehaviour
     public void activeCardRotation (int index)
     {
         // Check that index isn't greater than array.
-        if (index > cardsList.Length)
+        if (index >= cardsList.Length)
         {
             Debug.LogWarning("El indice " + index + " es mayor al numero de cartas " + cardsList.Length);
             return;

@@ -1,0 +1,27 @@
+// Stand-in for Unity's UnityEngine.EventSystems event data (engine, not rebuilt): BaseEventData and
+// PointerEventData, the argument of the pointer and drag handlers.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        private readonly EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            m_EventSystem = eventSystem;
+        }
+    }
+
+    /// <summary>One pointer's event: screen position, movement since the last event, where it was pressed.</summary>
+    public class PointerEventData : BaseEventData
+    {
+        public int pointerId;
+        public Vector2 position;
+        public Vector2 delta;
+        public Vector2 pressPosition;
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+    }
+}

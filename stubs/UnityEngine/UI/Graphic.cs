@@ -1,0 +1,32 @@
+// Stand-in for Unity's UnityEngine.UI.Graphic and MaskableGraphic (engine, not rebuilt): a drawn UI element's
+// colour and whether it takes pointer hits. Nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField]
+        private Color m_Color = Color.white;
+
+        [SerializeField]
+        private bool m_RaycastTarget = true;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        /// <summary>Whether the element takes pointer hits (blocks what is behind it).</summary>
+        public virtual bool raycastTarget
+        {
+            get { return m_RaycastTarget; }
+            set { m_RaycastTarget = value; }
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+}

@@ -1,0 +1,105 @@
+// Stand-in for the YoutubeLight library's resolver (outside code; YouTube is not reached): computes a video id's download URLs from a set base address, with no network call.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace YoutubeLight
+{
+    /// <summary>
+    /// Sits beside the video player. GetDownloadUrls fills videoInfos with one MP4 stream per
+    /// resolution in Resolutions, at BaseUrl + id + "_" + resolution + ".mp4", then calls back at
+    /// once. A full watch address ("...watch?v=ID..." or "youtu.be/ID") is reduced to its id.
+    /// </summary>
+    public class RequestResolver : MonoBehaviour
+    {
+        /// <summary>Where the videos are served from; a setting points it at this machine.</summary>
+        public static string BaseUrl = "http://127.0.0.1:8080/videos/";
+
+        /// <summary>The resolutions offered for every video.</summary>
+        public static int[] Resolutions = new int[] { 360, 720 };
+
+        public List<VideoInfo> videoInfos = new List<VideoInfo>();
+
+        /// <summary>
+        /// Resolves the streams of a video into videoInfos and calls callback. With decryptionNeeded,
+        /// any stream that needs decryption is decrypted before the callback.
+        /// </summary>
+        public IEnumerator GetDownloadUrls(Action callback, string videoUrl, bool decryptionNeeded)
+        {
+            string id = ExtractId(videoUrl);
+            List<VideoInfo> infos = new List<VideoInfo>();
+            foreach (int resolution in Resolutions)
+            {
+                infos.Add(new VideoInfo(VideoType.Mp4, resolution, MakeUrl(id, resolution)));
+            }
+            if (decryptionNeeded)
+            {
+                foreach (VideoInfo info in infos)
+                {
+                    Decrypt(info);
+                }
+            }
+            videoInfos = infos;
+            if (callback != null)
+            {
+                callback();
+            }
+            yield break;
+        }
+
+        /// <summary>Calls callback with the stream's usable address.</summary>
+        public IEnumerator DecryptDownloadUrl(Action<string> callback, VideoInfo videoInfo)
+        {
+            if (videoInfo != null)
+            {
+                Decrypt(videoInfo);
+            }
+            if (callback != null)
+            {
+                callback(videoInfo != null ? videoInfo.DownloadUrl : null);
+            }
+            yield break;
+        }
+
+        /// <summary>The address of one stream of a video id.</summary>
+        public static string MakeUrl(string id, int resolution)
+        {
+            return BaseUrl + Uri.EscapeDataString(id ?? string.Empty) + "_" + resolution + ".mp4";
+        }
+
+        private static void Decrypt(VideoInfo info)
+        {
+            // The stand-in's addresses are plain, so nothing is left to decrypt.
+            info.RequiresDecryption = false;
+        }
+
+        private static string ExtractId(string videoUrl)
+        {
+            if (string.IsNullOrEmpty(videoUrl))
+            {
+                return string.Empty;
+            }
+            string id = videoUrl.Trim();
+            int at = id.IndexOf("v=", StringComparison.Ordinal);
+            if (at >= 0 && (at == 0 || id[at - 1] == '?' || id[at - 1] == '&'))
+            {
+                id = id.Substring(at + 2);
+            }
+            else
+            {
+                at = id.IndexOf("youtu.be/", StringComparison.OrdinalIgnoreCase);
+                if (at >= 0)
+                {
+                    id = id.Substring(at + "youtu.be/".Length);
+                }
+            }
+            int end = id.IndexOfAny(new char[] { '&', '?', '#' });
+            if (end >= 0)
+            {
+                id = id.Substring(0, end);
+            }
+            return id;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the YoutubeLight library (outside code; YouTube is not reached): one downloadable stream of a video.
+namespace YoutubeLight
+{
+    /// <summary>One stream of a video: its container, its height in lines and where to fetch it.</summary>
+    public class VideoInfo
+    {
+        public VideoInfo(VideoType videoType, int resolution, string downloadUrl)
+        {
+            VideoType = videoType;
+            Resolution = resolution;
+            DownloadUrl = downloadUrl;
+        }
+
+        public VideoType VideoType { get; private set; }
+
+        public int Resolution { get; private set; }
+
+        /// <summary>True while DownloadUrl still has to go through RequestResolver.DecryptDownloadUrl.</summary>
+        public bool RequiresDecryption { get; internal set; }
+
+        public string DownloadUrl { get; internal set; }
+
+        public override string ToString()
+        {
+            return VideoType + " " + Resolution + "p " + DownloadUrl;
+        }
+    }
+}

@@ -1,0 +1,489 @@
+// Stand-in for the iTween animation library (outside code, not rebuilt): MoveTo, ScaleTo, ValueTo, Stop, Init and Hash, run over the engine's frames.
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// One running tween, added as a component to the object it animates. It waits "delay" seconds,
+/// then moves from the value found at that moment to the target over "time" seconds, following
+/// "easetype", looping as "looptype" says. Callbacks (onupdate, oncomplete) are sent with
+/// SendMessage to their target object (the tweened object unless "...target" is given), with the
+/// "...params" argument when one is given. Argument keys are matched without regard to case.
+/// </summary>
+public class iTween : MonoBehaviour
+{
+    public enum EaseType
+    {
+        easeInQuad,
+        easeOutQuad,
+        easeInOutQuad,
+        easeInCubic,
+        easeOutCubic,
+        easeInOutCubic,
+        easeInQuart,
+        easeOutQuart,
+        easeInOutQuart,
+        easeInQuint,
+        easeOutQuint,
+        easeInOutQuint,
+        easeInSine,
+        easeOutSine,
+        easeInOutSine,
+        easeInExpo,
+        easeOutExpo,
+        easeInOutExpo,
+        easeInCirc,
+        easeOutCirc,
+        easeInOutCirc,
+        linear,
+        spring,
+        easeInBounce,
+        easeOutBounce,
+        easeInOutBounce,
+        easeInBack,
+        easeOutBack,
+        easeInOutBack,
+        easeInElastic,
+        easeOutElastic,
+        easeInOutElastic,
+        punch
+    }
+
+    public enum LoopType
+    {
+        none,
+        loop,
+        pingPong
+    }
+
+    private enum Kind
+    {
+        Idle,
+        Move,
+        Scale,
+        Value
+    }
+
+    private Kind m_Kind = Kind.Idle;
+    private Hashtable m_Args;
+    private float m_Time = 1f;
+    private float m_DelayLeft = 0f;
+    private EaseType m_Ease = EaseType.easeOutExpo;
+    private LoopType m_Loop = LoopType.none;
+    private bool m_IsLocal = false;
+    private bool m_Started = false;
+    private float m_Elapsed = 0f;
+    private bool m_Forward = true;
+    private bool m_Done = false;
+
+    private Vector3 m_StartVector;
+    private Vector3 m_EndVector;
+    private object m_From;
+    private object m_To;
+
+    // ---------------------------------------------------------------- static API
+
+    /// <summary>Builds the argument table from key, value pairs.</summary>
+    public static Hashtable Hash(params object[] args)
+    {
+        Hashtable table = new Hashtable(args.Length / 2);
+        if (args.Length % 2 != 0)
+        {
+            Debug.LogError("iTween.Hash needs an even number of arguments.");
+            return null;
+        }
+        for (int i = 0; i < args.Length; i += 2)
+        {
+            table[args[i]] = args[i + 1];
+        }
+        return table;
+    }
+
+    /// <summary>Moves the object to "position" or to "x"/"y"/"z" (world space unless "islocal").</summary>
+    public static void MoveTo(GameObject target, Hashtable args)
+    {
+        Launch(target, args, Kind.Move);
+    }
+
+    /// <summary>Scales the object (localScale) to "scale" or to "x"/"y"/"z".</summary>
+    public static void ScaleTo(GameObject target, Hashtable args)
+    {
+        Launch(target, args, Kind.Scale);
+    }
+
+    /// <summary>Sends "onupdate" each frame with the value going from "from" to "to".</summary>
+    public static void ValueTo(GameObject target, Hashtable args)
+    {
+        Launch(target, args, Kind.Value);
+    }
+
+    /// <summary>Stops and removes every tween running on the object.</summary>
+    public static void Stop(GameObject target)
+    {
+        if (target == null)
+        {
+            return;
+        }
+        foreach (iTween tween in target.GetComponents<iTween>())
+        {
+            tween.m_Done = true;
+            tween.enabled = false;
+            Destroy(tween);
+        }
+    }
+
+    /// <summary>Warms up on the object: a tween component is added and removed at once.</summary>
+    public static void Init(GameObject target)
+    {
+        if (target == null)
+        {
+            return;
+        }
+        iTween warm = target.AddComponent<iTween>();
+        warm.m_Done = true;
+        Destroy(warm);
+    }
+
+    private static void Launch(GameObject target, Hashtable args, Kind kind)
+    {
+        if (target == null || args == null)
+        {
+            return;
+        }
+        iTween tween = target.AddComponent<iTween>();
+        tween.Setup(kind, args);
+    }
+
+    // ---------------------------------------------------------------- one tween
+
+    private void Setup(Kind kind, Hashtable args)
+    {
+        m_Kind = kind;
+        m_Args = new Hashtable(StringComparer.OrdinalIgnoreCase);
+        foreach (DictionaryEntry entry in args)
+        {
+            m_Args[entry.Key.ToString()] = entry.Value;
+        }
+        m_Time = Has("time") ? ToFloat(m_Args["time"]) : 1f;
+        m_DelayLeft = Has("delay") ? ToFloat(m_Args["delay"]) : 0f;
+        m_IsLocal = Has("islocal") && Convert.ToBoolean(m_Args["islocal"]);
+        m_Ease = Has("easetype") ? ParseEase(m_Args["easetype"]) : EaseType.easeOutExpo;
+        m_Loop = Has("looptype") ? ParseLoop(m_Args["looptype"]) : LoopType.none;
+        m_From = Has("from") ? m_Args["from"] : null;
+        m_To = Has("to") ? m_Args["to"] : null;
+    }
+
+    private void Update()
+    {
+        if (m_Done || m_Kind == Kind.Idle)
+        {
+            return;
+        }
+        float dt = Time.deltaTime;
+        if (m_DelayLeft > 0f)
+        {
+            m_DelayLeft -= dt;
+            if (m_DelayLeft > 0f)
+            {
+                return;
+            }
+            dt = -m_DelayLeft;
+            m_DelayLeft = 0f;
+        }
+        if (!m_Started)
+        {
+            m_Started = true;
+            Begin();
+        }
+        m_Elapsed += dt;
+        float linear = m_Time <= 0f ? 1f : Mathf.Clamp01(m_Elapsed / m_Time);
+        float fraction = m_Forward ? linear : 1f - linear;
+        ApplyFraction(Evaluate(m_Ease, fraction));
+        SendUpdate(Evaluate(m_Ease, fraction));
+        if (linear < 1f)
+        {
+            return;
+        }
+        switch (m_Loop)
+        {
+            case LoopType.loop:
+                m_Elapsed = 0f;
+                break;
+            case LoopType.pingPong:
+                m_Elapsed = 0f;
+                m_Forward = !m_Forward;
+                break;
+            default:
+                m_Done = true;
+                SendCallback("oncomplete");
+                Destroy(this);
+                break;
+        }
+    }
+
+    /// <summary>Reads the start values when the tween begins (after its delay).</summary>
+    private void Begin()
+    {
+        switch (m_Kind)
+        {
+            case Kind.Move:
+                m_StartVector = m_IsLocal ? transform.localPosition : transform.position;
+                m_EndVector = TargetVector(m_StartVector, "position");
+                break;
+            case Kind.Scale:
+                m_StartVector = transform.localScale;
+                m_EndVector = TargetVector(m_StartVector, "scale");
+                break;
+        }
+    }
+
+    private Vector3 TargetVector(Vector3 start, string wholeKey)
+    {
+        Vector3 end = start;
+        if (Has(wholeKey))
+        {
+            object whole = m_Args[wholeKey];
+            if (whole is Transform)
+            {
+                Transform t = (Transform)whole;
+                end = wholeKey == "scale" ? t.localScale : (m_IsLocal ? t.localPosition : t.position);
+            }
+            else if (whole is Vector2)
+            {
+                Vector2 v = (Vector2)whole;
+                end = new Vector3(v.x, v.y, start.z);
+            }
+            else
+            {
+                end = (Vector3)whole;
+            }
+        }
+        if (Has("x")) end.x = ToFloat(m_Args["x"]);
+        if (Has("y")) end.y = ToFloat(m_Args["y"]);
+        if (Has("z")) end.z = ToFloat(m_Args["z"]);
+        return end;
+    }
+
+    private void ApplyFraction(float f)
+    {
+        switch (m_Kind)
+        {
+            case Kind.Move:
+                {
+                    Vector3 v = m_StartVector + (m_EndVector - m_StartVector) * f;
+                    if (m_IsLocal)
+                    {
+                        transform.localPosition = v;
+                    }
+                    else
+                    {
+                        transform.position = v;
+                    }
+                    break;
+                }
+            case Kind.Scale:
+                transform.localScale = m_StartVector + (m_EndVector - m_StartVector) * f;
+                break;
+        }
+    }
+
+    private void SendUpdate(float f)
+    {
+        if (!Has("onupdate"))
+        {
+            return;
+        }
+        object value = null;
+        if (m_Kind == Kind.Value)
+        {
+            value = InterpolateValue(f);
+        }
+        else if (Has("onupdateparams"))
+        {
+            value = m_Args["onupdateparams"];
+        }
+        Send("onupdate", value, value != null);
+    }
+
+    /// <summary>The current value of a ValueTo, of the type of its "from" argument.</summary>
+    private object InterpolateValue(float f)
+    {
+        if (m_From is Vector3 || m_To is Vector3)
+        {
+            Vector3 a = (Vector3)m_From;
+            Vector3 b = (Vector3)m_To;
+            return a + (b - a) * f;
+        }
+        if (m_From is Vector2 || m_To is Vector2)
+        {
+            Vector2 a = (Vector2)m_From;
+            Vector2 b = (Vector2)m_To;
+            return a + (b - a) * f;
+        }
+        if (m_From is Color || m_To is Color)
+        {
+            Color a = (Color)m_From;
+            Color b = (Color)m_To;
+            return new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f);
+        }
+        float fa = ToFloat(m_From);
+        float fb = ToFloat(m_To);
+        return fa + (fb - fa) * f;
+    }
+
+    private void SendCallback(string key)
+    {
+        if (!Has(key))
+        {
+            return;
+        }
+        bool hasParams = Has(key + "params");
+        Send(key, hasParams ? m_Args[key + "params"] : null, hasParams);
+    }
+
+    private void Send(string key, object value, bool withValue)
+    {
+        object method = m_Args[key];
+        GameObject target = gameObject;
+        if (Has(key + "target") && m_Args[key + "target"] is GameObject)
+        {
+            target = (GameObject)m_Args[key + "target"];
+        }
+        if (target == null || method == null)
+        {
+            return;
+        }
+        if (withValue)
+        {
+            target.SendMessage(method.ToString(), value);
+        }
+        else
+        {
+            target.SendMessage(method.ToString());
+        }
+    }
+
+    private bool Has(string key)
+    {
+        return m_Args.ContainsKey(key) && m_Args[key] != null;
+    }
+
+    private static float ToFloat(object value)
+    {
+        return Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    private static EaseType ParseEase(object value)
+    {
+        if (value is EaseType)
+        {
+            return (EaseType)value;
+        }
+        EaseType ease;
+        if (Enum.TryParse(value.ToString(), true, out ease))
+        {
+            return ease;
+        }
+        return EaseType.linear;
+    }
+
+    private static LoopType ParseLoop(object value)
+    {
+        if (value is LoopType)
+        {
+            return (LoopType)value;
+        }
+        LoopType loop;
+        if (Enum.TryParse(value.ToString(), true, out loop))
+        {
+            return loop;
+        }
+        return LoopType.none;
+    }
+
+    // ---------------------------------------------------------------- easing
+
+    private static float Evaluate(EaseType ease, float t)
+    {
+        const double half = Math.PI / 2.0;
+        const float back = 1.70158f;
+        switch (ease)
+        {
+            case EaseType.linear: return t;
+            case EaseType.easeInQuad: return t * t;
+            case EaseType.easeOutQuad: return -t * (t - 2f);
+            case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
+            case EaseType.easeInCubic: return t * t * t;
+            case EaseType.easeOutCubic: { float u = t - 1f; return u * u * u + 1f; }
+            case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
+            case EaseType.easeInQuart: return t * t * t * t;
+            case EaseType.easeOutQuart: { float u = t - 1f; return 1f - u * u * u * u; }
+            case EaseType.easeInOutQuart: { float u = t - 1f; return t < 0.5f ? 8f * t * t * t * t : 1f - 8f * u * u * u * u; }
+            case EaseType.easeInQuint: return t * t * t * t * t;
+            case EaseType.easeOutQuint: { float u = t - 1f; return 1f + u * u * u * u * u; }
+            case EaseType.easeInOutQuint: { float u = t - 1f; return t < 0.5f ? 16f * t * t * t * t * t : 1f + 16f * u * u * u * u * u; }
+            case EaseType.easeInSine: return 1f - (float)Math.Cos(t * half);
+            case EaseType.easeOutSine: return (float)Math.Sin(t * half);
+            case EaseType.easeInOutSine: return (float)(-(Math.Cos(Math.PI * t) - 1.0) / 2.0);
+            case EaseType.easeInExpo: return t <= 0f ? 0f : (float)Math.Pow(2.0, 10.0 * (t - 1.0));
+            case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - (float)Math.Pow(2.0, -10.0 * t);
+            case EaseType.easeInOutExpo:
+                if (t <= 0f) return 0f;
+                if (t >= 1f) return 1f;
+                return t < 0.5f ? (float)Math.Pow(2.0, 20.0 * t - 10.0) / 2f : (2f - (float)Math.Pow(2.0, -20.0 * t + 10.0)) / 2f;
+            case EaseType.easeInCirc: return 1f - (float)Math.Sqrt(1.0 - t * t);
+            case EaseType.easeOutCirc: { float u = t - 1f; return (float)Math.Sqrt(1.0 - u * u); }
+            case EaseType.easeInOutCirc:
+                return t < 0.5f
+                    ? (float)(1.0 - Math.Sqrt(1.0 - 4.0 * t * t)) / 2f
+                    : (float)(Math.Sqrt(1.0 - Math.Pow(-2.0 * t + 2.0, 2.0)) + 1.0) / 2f;
+            case EaseType.easeInBounce: return 1f - Bounce(1f - t);
+            case EaseType.easeOutBounce: return Bounce(t);
+            case EaseType.easeInOutBounce: return t < 0.5f ? (1f - Bounce(1f - 2f * t)) / 2f : (1f + Bounce(2f * t - 1f)) / 2f;
+            case EaseType.easeInBack: return (back + 1f) * t * t * t - back * t * t;
+            case EaseType.easeOutBack: { float u = t - 1f; return 1f + (back + 1f) * u * u * u + back * u * u; }
+            case EaseType.easeInOutBack:
+                {
+                    float c = back * 1.525f;
+                    return t < 0.5f
+                        ? (2f * t) * (2f * t) * ((c + 1f) * 2f * t - c) / 2f
+                        : ((2f * t - 2f) * (2f * t - 2f) * ((c + 1f) * (2f * t - 2f) + c) + 2f) / 2f;
+                }
+            case EaseType.easeInElastic:
+                if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
+                return (float)(-Math.Pow(2.0, 10.0 * t - 10.0) * Math.Sin((t * 10.0 - 10.75) * (2.0 * Math.PI / 3.0)));
+            case EaseType.easeOutElastic:
+                if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
+                return (float)(Math.Pow(2.0, -10.0 * t) * Math.Sin((t * 10.0 - 0.75) * (2.0 * Math.PI / 3.0)) + 1.0);
+            case EaseType.easeInOutElastic:
+                {
+                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
+                    double c = 2.0 * Math.PI / 4.5;
+                    return t < 0.5f
+                        ? (float)(-(Math.Pow(2.0, 20.0 * t - 10.0) * Math.Sin((20.0 * t - 11.125) * c)) / 2.0)
+                        : (float)(Math.Pow(2.0, -20.0 * t + 10.0) * Math.Sin((20.0 * t - 11.125) * c) / 2.0 + 1.0);
+                }
+            case EaseType.spring:
+                {
+                    double s = (Math.Sin(t * Math.PI * (0.2 + 2.5 * t * t * t)) * Math.Pow(1.0 - t, 2.2) + t) * (1.0 + 1.2 * (1.0 - t));
+                    return (float)s;
+                }
+            case EaseType.punch:
+                // Goes out and comes back to the start, as a punch does.
+                if (t <= 0f || t >= 1f) return 0f;
+                return (float)(Math.Pow(2.0, -10.0 * t) * Math.Sin(t * 6.0 * Math.PI));
+            default: return t;
+        }
+    }
+
+    private static float Bounce(float t)
+    {
+        const float n = 7.5625f;
+        const float d = 2.75f;
+        if (t < 1f / d) return n * t * t;
+        if (t < 2f / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
+        if (t < 2.5f / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
+        t -= 2.625f / d;
+        return n * t * t + 0.984375f;
+    }
+}
