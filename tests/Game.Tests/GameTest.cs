@@ -2,6 +2,7 @@
 // Unity's part (builds the objects a job touches, steps frames, taps).
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,7 +23,7 @@ public abstract class GameTest : IDisposable
         Application.persistentDataPath = SaveDir;
         Host.BuildScenes.Clear();
         Host.BuildScenes.AddRange(new[] { "Assets/Scenes/Intro.unity", "Assets/Scenes/Bath.unity", "Assets/Scenes/Kitchen.unity", "Assets/Scenes/PlayGround.unity", "Assets/Scenes/Room.unity", "Assets/Scenes/Main.unity" });
-        SPermanetVariablesDefaults();
+        ResetStatics();
         new SGamePackageSave().setSave(new SGamePackageSave());
         Data = Resources.Load<ParametersDataGame>("data");
     }
@@ -40,21 +41,27 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    private static void SPermanetVariablesDefaults()
+    /// <summary>Puts the game's static state back as a new run has it: events emptied, initializers run again.</summary>
+    private static void ResetStatics()
     {
-        SPermanetVariables.InTutorialMode = false;
-        SPermanetVariables.TutorialState = 0;
-        SPermanetVariables.LoadWithPosition = string.Empty;
-        SPermanetVariables.StartActionOnLoad = string.Empty;
-        SPermanetVariables.IsLastScreenMarket = false;
-        SPermanetVariables.isLastScreenVideoYoutube = false;
-        SPermanetVariables.GotoGems = false;
-        SPermanetVariables.LoadWithDisguiseUID = -1;
-        SPermanetVariables.LoadWithConstelation = -1;
-        SPermanetVariables.isMicrophonePermitted = false;
-        SPermanetVariables.isMicrophoneShow = false;
-        SPermanetVariables.tutorialChangeAction = null;
-        SPermanetVariables.hideTutorial = null;
+        foreach (Type type in typeof(Game).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters)
+            {
+                continue;
+            }
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly)
+                {
+                    f.SetValue(null, null);
+                }
+            }
+            if (type.TypeInitializer != null)
+            {
+                type.TypeInitializer.Invoke(null, null);
+            }
+        }
     }
 
     /// <summary>An inactive object that Activate wakes once its fields are set, as a scene load would.</summary>
