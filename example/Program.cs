@@ -3,7 +3,7 @@
 // loads, and stops once the first room scene has loaded. The game's own classes do the rest.
 using System;
 using System.IO;
-using System.Linq;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,6 +11,8 @@ using UnityEngine.UI;
 public static class Program
 {
     private static bool s_RoomLoaded;
+    private static Button s_AcceptButton;
+    private static readonly List<string> s_Path = new List<string>();
 
     public static int Main(string[] args)
     {
@@ -33,14 +35,22 @@ public static class Program
         for (int frame = 0; frame < 2000 && !s_RoomLoaded; frame++)
         {
             Host.Step();
+            // The player answers the microphone dialog while it is on screen.
+            if (s_AcceptButton != null && s_AcceptButton.gameObject.activeInHierarchy)
+            {
+                Console.WriteLine("Microphone dialog: accepted");
+                s_AcceptButton.OnPointerClick(null);
+            }
         }
         Host.Step(5);
+        Console.WriteLine("Path: " + string.Join(" -> ", s_Path));
         Console.WriteLine(s_RoomLoaded ? "First room loaded; save folder: " + Application.persistentDataPath : "No room loaded.");
         return s_RoomLoaded ? 0 : 1;
     }
 
     private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        s_Path.Add(scene.buildIndex >= 1 && scene.buildIndex <= 4 ? "room " + scene.buildIndex + " (" + scene.name + ")" : scene.name);
         if (scene.name == "Intro")
         {
             BuildIntro();
@@ -68,6 +78,10 @@ public static class Program
         GameObject dialog = new GameObject("MicrophoneDialog");
         dialog.SetActive(false);
         intro.microphone = dialog.AddComponent<UIMicrophoneIntro>();
+        GameObject accept = new GameObject("Accept", typeof(Button));
+        accept.transform.SetParent(dialog.transform, false);
+        s_AcceptButton = accept.GetComponent<Button>();
+        s_AcceptButton.onClick.AddListener(intro.microphone.acceptMicrophone);
         root.SetActive(true);
     }
 }

@@ -20,9 +20,25 @@ public static class SPermanetVariables
     //Tutorial
     public static bool InTutorialMode = false;
     /// <summary>
-    /// Step of the first-run tutorial, counted up by the tutorial scripts from 0.
+    /// Step of the first-run tutorial, counted up by the tutorial scripts from 0. A change raises
+    /// tutorialChangeAction, so the menu buttons follow the step.
     /// </summary>
-    public static int TutorialState = 0;
+    public static int TutorialState
+    {
+        get { return m_TutorialState; }
+        set
+        {
+            if (m_TutorialState != value)
+            {
+                m_TutorialState = value;
+                if (tutorialChangeAction != null)
+                {
+                    tutorialChangeAction();
+                }
+            }
+        }
+    }
+    private static int m_TutorialState = 0;
     /// <summary>
     /// Raised when the tutorial moves on a step; plain field so callers can invoke it.
     /// </summary>

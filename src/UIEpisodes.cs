@@ -130,6 +130,7 @@ public class UIEpisodes : MonoBehaviour {
 				// firebase event
 				SFirebaseEvents.GetInstance ().firebaseEvent (SFirebaseEvents.FirebaseEvents.FE_BUY_ILIM_EPI);
 					
+				SGamePackageSave.GetInstance ().m_Gems -= episodesGems[episodes];
 				SGamePackageSave.GetInstance ().m_HasYoutubeUnlimitedEpisodes = true;
 				// With 1 stored, resetValues keeps the play button enabled.
 				SGamePackageSave.GetInstance ().m_TotalEpisodes = 1;

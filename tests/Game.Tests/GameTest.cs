@@ -1,6 +1,7 @@
 // Test helpers: each test starts from an empty world, a new game and a save folder of its own, and plays
 // Unity's part (builds the objects a job touches, steps frames, taps).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -41,26 +42,32 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    /// <summary>Puts the game's static state back as a new run has it: events emptied, initializers run again.</summary>
+    private static List<KeyValuePair<FieldInfo, object>> s_InitialStatics;
+
+    /// <summary>Puts the game's static fields back to the values they had before the first test ran.</summary>
     private static void ResetStatics()
     {
-        foreach (Type type in typeof(Game).Assembly.GetTypes())
+        if (s_InitialStatics == null)
         {
-            if (type.ContainsGenericParameters)
+            s_InitialStatics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type type in typeof(Game).Assembly.GetTypes())
             {
-                continue;
-            }
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly)
+                if (type.ContainsGenericParameters)
                 {
-                    f.SetValue(null, null);
+                    continue;
+                }
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsLiteral && !f.IsInitOnly)
+                    {
+                        s_InitialStatics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+                    }
                 }
             }
-            if (type.TypeInitializer != null)
-            {
-                type.TypeInitializer.Invoke(null, null);
-            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in s_InitialStatics)
+        {
+            field.Key.SetValue(null, field.Value);
         }
     }
 

@@ -1,0 +1,89 @@
+// Job 18, card game: opened from the room's tree, pairs give saved rewards, wrong pairs cost lives, and at
+// no lives a life is offered for gems.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using CT = managerCards.CardType;
+
+public class CardGameTests : ShopTest
+{
+    private ChristmasTreeRoom BuildTree()
+    {
+        ChristmasTreeRoom tree = Make<ChristmasTreeRoom>("Tree");
+        tree.christmasTree = Child(tree.transform, "Decorations");
+        Child(tree.christmasTree.transform, "Lights", false);
+        tree.popupChristmasTree = Child(tree.transform, "Popup", false);
+        tree.popupChristmasTree.AddComponent<PopUpMarketGems>();
+        Activate(tree);
+        Host.Step();
+        return tree;
+    }
+
+    [Fact]
+    public void OpenedFromTheTree_AMatchingPairGivesASavedReward()
+    {
+        SPermanetVariables.m_IsItemWelcomeWeekendShow = true;
+        BuildMainScreen();
+        ChristmasTreeRoom tree = BuildTree();
+        Assert.True(tree.christmasTree.transform.GetChild(0).gameObject.activeSelf);
+        BuildCardGameOnLoad();
+
+        tree.showPopup();
+        tree.popupChristmasTree.GetComponent<PopUpMarketGems>().confirm();
+        Host.StepSeconds(1f);
+        Assert.Contains("Assets/Scenes/UICardGame.unity", LoadedScenes);
+        Host.Step();
+
+        int gems = SGamePackageSave.GetInstance().m_Gems;
+        int[] pair = CardsOf(CT.CT_GEMS);
+        Flip(pair[0], pair[1]);
+        Assert.True(CardUI.popUp.activeSelf);
+        Assert.False(Cards.cardsList[0].GetComponent<Button>().interactable);
+
+        CardUI.receiveReward();
+        Assert.Equal(gems + 5, Saved().m_Gems);
+        Assert.False(CardUI.popUp.activeSelf);
+        Assert.True(Cards.cardsList[0].GetComponent<Button>().interactable);
+        Assert.Equal("4", Lives);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheTreeIsBareAndClosedWithinADayOfTheLastGame()
+    {
+        SGamePackageSave.GetInstance().m_TimeCardGame = DateTime.Now.AddHours(-23).ToString();
+        ChristmasTreeRoom tree = BuildTree();
+        tree.showPopup();
+        Assert.False(tree.christmasTree.transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(tree.popupChristmasTree.activeSelf);
+    }
+
+    [Fact]
+    public void WrongPairsCostLives_AtNoneALifeIsOfferedForTenGems()
+    {
+        BuildCardGame();
+        Host.Step(2);
+        int gems = SGamePackageSave.GetInstance().m_Gems;
+        int money = CardsOf(CT.CT_MONEY)[0];
+        int[] others = CardsOf(CT.CT_GEMS);
+        Flip(money, others[0]);
+        Assert.Equal("3", Lives);
+        Assert.False(Cards.cardsList[money].GetComponent<cardBehaviour>().getUsedCard());
+
+        Flip(money, others[1]);
+        Flip(money, others[0]);
+        Assert.False(Pato.gameObject.activeSelf);
+        Flip(money, others[1]);
+        Assert.Equal("0", Lives);
+        Assert.True(Pato.gems.activeSelf);
+        Assert.Equal("10", Pato.gems.transform.GetChild(1).GetComponentInChildren<Text>().text);
+
+        Pato.useGemsAddExtraLife();
+        Assert.Equal("1", Lives);
+        Assert.Equal(gems - 10, Saved().m_Gems);
+        Assert.False(Pato.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+}
