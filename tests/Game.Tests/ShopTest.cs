@@ -2,14 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public abstract class ShopTest : GameTest, IDisposable
+public abstract class ShopTest : GameTest
 {
     /// <summary>Inactive holder of the prefabs: what lies under it is copied by Instantiate, never run.</summary>
     private readonly Transform m_Assets;
@@ -17,7 +16,6 @@ public abstract class ShopTest : GameTest, IDisposable
 
     protected ShopTest()
     {
-        ClearDefaultStatics();
         StoreStandIn.Reset();
         RewardBasedVideoAd.ResetStandIn();
         GameObject holder = new GameObject("Assets");
@@ -26,35 +24,6 @@ public abstract class ShopTest : GameTest, IDisposable
         SceneManager.sceneLoaded += (scene, mode) => LoadedScenes.Add(scene.path);
         // The room scene's game object has run Game.Awake (SGameIA.init) before any of these screens.
         SGameIA.init(Data, new GameObject("Game").AddComponent<Runner>());
-    }
-
-    /// <summary>Leaves the statics as a new run has them for the tests that follow.</summary>
-    public new void Dispose()
-    {
-        base.Dispose();
-        ClearDefaultStatics();
-    }
-
-    /// <summary>
-    /// A static set to its default value has no initializer code, so GameTest's rerun of the initializers
-    /// leaves what a test before set in it: those go back to their defaults here, then the initializers run again.
-    /// </summary>
-    private static void ClearDefaultStatics()
-    {
-        foreach (Type type in typeof(Game).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-        {
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsLiteral && !f.IsInitOnly)
-                {
-                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                }
-            }
-            if (type.TypeInitializer != null)
-            {
-                type.TypeInitializer.Invoke(null, null);
-            }
-        }
     }
 
     private class Runner : MonoBehaviour

@@ -14,15 +14,6 @@ public class TalkBackTests : GameTest
     private Animator m_Animator;
     private ManagerIdle m_Relay;
 
-    public TalkBackTests()
-    {
-        // GameTest's static reset does not rerun initializers on .NET: start from a new run's values.
-        SPermanetVariables.InTutorialMode = false;
-        SPermanetVariables.TalkingModeEnabled = true;
-        SPermanetVariables.LoadWithPosition = string.Empty;
-        SPermanetVariables.StartActionOnLoad = string.Empty;
-    }
-
     /// <summary>The voice the microphone hears: 1.5 s of silence, 1 s of a tone, 3 s of silence.</summary>
     private void MakeVoice()
     {

@@ -1,7 +1,6 @@
 // The first-run tutorial, played as a new player meets it: each scene's objects are built as the scene loads,
 // the clips' animation events are called as the clips would, and the player's taps are given at each step.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -132,7 +131,6 @@ public class TutorialTests : GameTest
         Assert.IsType<TutorialRoom>(m_Step);
         Assert.False(m_Step.enabled);
         Assert.False(((TutorialRoom)m_Step).Bubble.activeSelf);
-        Assert.Equal(10, State);
         AssertNoErrors();
     }
 

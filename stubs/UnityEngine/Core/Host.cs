@@ -74,6 +74,7 @@ namespace UnityEngine
             Input.Reset();
             Microphone.Reset();
             Physics.Reset();
+            Screen.orientation = ScreenOrientation.Portrait;
         }
 
         // ---- Frames ----
