@@ -80,17 +80,17 @@ public class AdsTests : ShopTest
     {
         BuildCardGame();
         Host.Step(2);
-        Pato.gameObject.SetActive(true);
-        Pato.showPatoVideo(CardUI);
+        LifePopup.gameObject.SetActive(true);
+        LifePopup.showPatoVideo(CardUI);
         Host.Step();
-        Button watch = Pato.video.transform.GetChild(1).GetComponent<Button>();
+        Button watch = LifePopup.video.transform.GetChild(1).GetComponent<Button>();
         Assert.True(watch.interactable);
 
-        Pato.launchVideoReward();
+        LifePopup.launchVideoReward();
         Host.StepSeconds(1.2f);
         Assert.Equal(1, RewardBasedVideoAd.ShowCount);
         Assert.Equal("5", Lives);
-        Assert.False(Pato.gameObject.activeSelf);
+        Assert.False(LifePopup.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
 

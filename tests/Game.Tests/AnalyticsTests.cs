@@ -54,7 +54,6 @@ public class AnalyticsTests : GameTest
     public void NothingIsSentBeforeTheMainScreenHasStarted()
     {
         FirebaseAnalytics.LoggedEvents.Clear();
-        SPermanetVariables.isInitializeGame = false;
         SFirebaseEvents events = SFirebaseEvents.GetInstance();
         SGamePackageSave.GetInstance().m_DateLastFirebaseEvents = DateTime.Now.AddDays(-2).ToString();
         events.startEvent(SFirebaseEvents.FirebaseEventsTime.FE_FEAT_SHOP);

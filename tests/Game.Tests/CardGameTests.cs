@@ -74,16 +74,16 @@ public class CardGameTests : ShopTest
 
         Flip(money, others[1]);
         Flip(money, others[0]);
-        Assert.False(Pato.gameObject.activeSelf);
+        Assert.False(LifePopup.gameObject.activeSelf);
         Flip(money, others[1]);
         Assert.Equal("0", Lives);
-        Assert.True(Pato.gems.activeSelf);
-        Assert.Equal("10", Pato.gems.transform.GetChild(1).GetComponentInChildren<Text>().text);
+        Assert.True(LifePopup.gems.activeSelf);
+        Assert.Equal("10", LifePopup.gems.transform.GetChild(1).GetComponentInChildren<Text>().text);
 
-        Pato.useGemsAddExtraLife();
+        LifePopup.useGemsAddExtraLife();
         Assert.Equal("1", Lives);
         Assert.Equal(gems - 10, Saved().m_Gems);
-        Assert.False(Pato.gameObject.activeSelf);
+        Assert.False(LifePopup.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
 }

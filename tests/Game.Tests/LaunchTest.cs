@@ -10,12 +10,6 @@ public class LaunchTest : GameTest
     private readonly List<string> m_Loaded = new List<string>();
     private UIMicrophoneIntro m_Dialog;
 
-    public LaunchTest()
-    {
-        // A new run starts outside the tutorial; the base reset leaves statics whose initializer is a default value.
-        SPermanetVariables.InTutorialMode = false;
-    }
-
     /// <summary>Unity's part, as the start program plays it: Intro's objects, then Main's Game object.</summary>
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {

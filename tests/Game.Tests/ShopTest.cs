@@ -185,7 +185,7 @@ public abstract class ShopTest : GameTest
 
     protected managerCards Cards;
     protected UICardGame CardUI;
-    protected PopupPatoBehaviour Pato;
+    protected PopupPatoBehaviour LifePopup;
 
     /// <summary>Builds the card game (12 cards, reward infos indexed by card type) when UICardGame.unity loads.</summary>
     protected void BuildCardGameOnLoad()
@@ -219,15 +219,15 @@ public abstract class ShopTest : GameTest
         CardUI.popupImage = Add<Image>(CardUI.popUp.transform, "Image");
         CardUI.heartWon = Child(t, "HeartWon", false);
         CardUI.fadeScreen = Child(t, "Fade", false);
-        Pato = Add<PopupPatoBehaviour>(t, "Pato", false);
-        Pato.video = PatoPanel(Pato.transform, "Video");
-        Pato.video.transform.GetChild(1).gameObject.AddComponent<Button>();
-        Pato.gems = PatoPanel(Pato.transform, "Gems");
-        Add<Text>(Pato.gems.transform.GetChild(1), "Amount");
-        Pato.exitLose = Child(Pato.transform, "ExitLose", false);
-        Pato.exitWin = Child(Pato.transform, "ExitWin", false);
-        Pato.confirmationExit = Child(Pato.transform, "ConfirmExit", false);
-        CardUI.popUpPato = Pato.gameObject;
+        LifePopup = Add<PopupPatoBehaviour>(t, "LifePopup", false);
+        LifePopup.video = OfferPanel(LifePopup.transform, "Video");
+        LifePopup.video.transform.GetChild(1).gameObject.AddComponent<Button>();
+        LifePopup.gems = OfferPanel(LifePopup.transform, "Gems");
+        Add<Text>(LifePopup.gems.transform.GetChild(1), "Amount");
+        LifePopup.exitLose = Child(LifePopup.transform, "ExitLose", false);
+        LifePopup.exitWin = Child(LifePopup.transform, "ExitWin", false);
+        LifePopup.confirmationExit = Child(LifePopup.transform, "ConfirmExit", false);
+        CardUI.popUpPato = LifePopup.gameObject;
 
         Cards = Make<managerCards>("Cards", canvas.transform);
         Cards.uiCardGame = CardUI;
@@ -258,7 +258,7 @@ public abstract class ShopTest : GameTest
         return panel.gameObject;
     }
 
-    private static GameObject PatoPanel(Transform parent, string name)
+    private static GameObject OfferPanel(Transform parent, string name)
     {
         GameObject panel = Child(parent, name, false);
         Child(panel.transform, "Text");
