@@ -46,8 +46,7 @@ public class ManagerActions : MonoBehaviour {
 
     public void endIdleBed()
     {
-        // The event name endIdleBed is relayed to endIdlePocoyo, not to the empty endIdleBed.
-        pocoyoController.SendMessage("endIdlePocoyo");
+        pocoyoController.SendMessage("endIdleBed");
     }
 
     public void startAnimaElasticBed()

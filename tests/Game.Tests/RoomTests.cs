@@ -444,6 +444,8 @@ public class RoomTests : GameTest
         Assert.Equal(1, m_Action.GetInteger("idleBed"));
         m_Clip.endIdleBed();
         Assert.Equal(0, m_Action.GetInteger("idleBed"));
+        Host.StepSeconds(2.1f);
+        Assert.Equal(1, m_Action.GetInteger("idleBed"));
 
         Save.m_sleep = 50;
         Host.Click(lamp.gameObject);
