@@ -19,7 +19,7 @@ namespace Firebase.Analytics
         /// <summary>Null for an event sent without a parameter.</summary>
         public string ParameterName { get; private set; }
 
-        /// <summary>The value as sent (string, long or double); null without a parameter.</summary>
+        /// <summary>The value as sent (a whole number); null without a parameter.</summary>
         public object ParameterValue { get; private set; }
 
         public override string ToString()
@@ -41,24 +41,9 @@ namespace Firebase.Analytics
             Keep(new LoggedEvent(name, null, null));
         }
 
-        public static void LogEvent(string name, string parameterName, string parameterValue)
-        {
-            Keep(new LoggedEvent(name, parameterName, parameterValue));
-        }
-
         public static void LogEvent(string name, string parameterName, int parameterValue)
         {
             Keep(new LoggedEvent(name, parameterName, (long)parameterValue));
-        }
-
-        public static void LogEvent(string name, string parameterName, long parameterValue)
-        {
-            Keep(new LoggedEvent(name, parameterName, parameterValue));
-        }
-
-        public static void LogEvent(string name, string parameterName, double parameterValue)
-        {
-            Keep(new LoggedEvent(name, parameterName, parameterValue));
         }
 
         private static void Keep(LoggedEvent e)

@@ -8,23 +8,15 @@ namespace Firebase
     {
         private static FirebaseApp defaultInstance = null;
 
-        private FirebaseApp(string name)
+        private FirebaseApp()
         {
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-
-        public static FirebaseApp DefaultInstance
-        {
-            get { return defaultInstance; }
         }
 
         public static FirebaseApp Create()
         {
             if (defaultInstance == null)
             {
-                defaultInstance = new FirebaseApp("[DEFAULT]");
+                defaultInstance = new FirebaseApp();
             }
             return defaultInstance;
         }

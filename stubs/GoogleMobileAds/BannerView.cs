@@ -5,8 +5,8 @@ namespace GoogleMobileAds.Api
 {
     /// <summary>
     /// A banner. LoadAd loads it at once (OnAdLoaded is raised inside LoadAd) and, as the SDK does,
-    /// shows it once loaded; Hide and Show switch it off and on. Shown says whether it is on screen
-    /// now; ShowCount counts, over all banners, the times a banner came on screen.
+    /// shows it once loaded; Hide and Show switch it off and on. ShowCount counts, over all
+    /// banners, the times a banner came on screen.
     /// </summary>
     public class BannerView
     {
@@ -14,61 +14,30 @@ namespace GoogleMobileAds.Api
         public static int ShowCount = 0;
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
 
         private readonly string m_AdUnitId;
-        private readonly AdSize m_Size;
-        private readonly AdPosition m_Position;
         private bool m_Loaded = false;
         private bool m_Hidden = false;
         private bool m_Destroyed = false;
+        /// <summary>True while the banner is on screen.</summary>
+        private bool m_Shown = false;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             m_AdUnitId = adUnitId;
-            m_Size = adSize;
-            m_Position = position;
-        }
-
-        public string AdUnitId
-        {
-            get { return m_AdUnitId; }
-        }
-
-        public AdSize Size
-        {
-            get { return m_Size; }
-        }
-
-        public AdPosition Position
-        {
-            get { return m_Position; }
-        }
-
-        /// <summary>True while the banner is on screen.</summary>
-        public bool Shown { get; private set; }
-
-        public bool IsLoaded
-        {
-            get { return m_Loaded; }
         }
 
         public void LoadAd(AdRequest request)
         {
-            if (m_Destroyed)
+            if (m_Destroyed || request == null || string.IsNullOrEmpty(m_AdUnitId))
             {
-                return;
-            }
-            if (request == null || string.IsNullOrEmpty(m_AdUnitId))
-            {
-                Raise(OnAdFailedToLoad, new AdFailedToLoadEventArgs { Message = "Invalid request" });
                 return;
             }
             m_Loaded = true;
-            Raise(OnAdLoaded, EventArgs.Empty);
+            if (OnAdLoaded != null)
+            {
+                OnAdLoaded(this, EventArgs.Empty);
+            }
             UpdateShown();
         }
 
@@ -98,19 +67,11 @@ namespace GoogleMobileAds.Api
         private void UpdateShown()
         {
             bool shown = m_Loaded && !m_Hidden && !m_Destroyed;
-            if (shown && !Shown)
+            if (shown && !m_Shown)
             {
                 ShowCount++;
             }
-            Shown = shown;
-        }
-
-        private void Raise<T>(EventHandler<T> handler, T args) where T : EventArgs
-        {
-            if (handler != null)
-            {
-                handler(this, args);
-            }
+            m_Shown = shown;
         }
     }
 }

@@ -11,12 +11,7 @@ public static class NotificationManager
 {
     public enum NotificationIcon
     {
-        Bell,
-        Clock,
-        Event,
-        Heart,
-        Message,
-        Star
+        Bell
     }
 
     /// <summary>One scheduled notification.</summary>
@@ -26,7 +21,6 @@ public static class NotificationManager
         public TimeSpan Delay;
         public string Title;
         public string Message;
-        public Color SmallIconColor;
         public NotificationIcon SmallIcon;
         /// <summary>When it was scheduled (the machine's clock).</summary>
         public DateTime ScheduledAt;
@@ -40,17 +34,9 @@ public static class NotificationManager
     /// <summary>The notifications now scheduled, in the order they were sent.</summary>
     public static readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
 
-    private static AndroidJavaClass javaClass = null;
-
-    /// <summary>The plugin's Java class, as given by setJavaClassActivity (null off Android).</summary>
-    public static AndroidJavaClass JavaClass
-    {
-        get { return javaClass; }
-    }
-
+    /// <summary>Hands the plugin the game's Java class; the stand-in has no use for it.</summary>
     public static void setJavaClassActivity(AndroidJavaClass activityClass)
     {
-        javaClass = activityClass;
     }
 
     public static void Send(int id, TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon = NotificationIcon.Bell)
@@ -61,7 +47,6 @@ public static class NotificationManager
         notification.Delay = delay;
         notification.Title = title;
         notification.Message = message;
-        notification.SmallIconColor = smallIconColor;
         notification.SmallIcon = smallIcon;
         notification.ScheduledAt = DateTime.Now;
         Scheduled.Add(notification);

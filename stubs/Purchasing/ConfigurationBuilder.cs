@@ -17,11 +17,6 @@ namespace UnityEngine.Purchasing
             return new ConfigurationBuilder();
         }
 
-        public HashSet<ProductDefinition> products
-        {
-            get { return new HashSet<ProductDefinition>(m_Products); }
-        }
-
         internal List<ProductDefinition> ProductList
         {
             get { return m_Products; }

@@ -22,11 +22,6 @@ namespace UnityEngine.Purchasing
             get { return m_Products.ToArray(); }
         }
 
-        public HashSet<Product> set
-        {
-            get { return new HashSet<Product>(m_Products); }
-        }
-
         /// <summary>The product with that id, or null.</summary>
         public Product WithID(string id)
         {

@@ -68,7 +68,7 @@ namespace UnityEngine.Purchasing
         }
 
         /// <summary>The price the store gives a product id: 0.99 to 9.99, chosen by a stable hash of the id.</summary>
-        public static decimal PriceFor(string productId)
+        private static decimal PriceFor(string productId)
         {
             uint hash = 2166136261;
             foreach (byte b in Encoding.UTF8.GetBytes(productId ?? string.Empty))
@@ -81,24 +81,12 @@ namespace UnityEngine.Purchasing
 
         private static ProductMetadata MakeMetadata(string id)
         {
-            return new ProductMetadata(PriceStringFor(id), id, string.Empty, "USD", PriceFor(id));
+            return new ProductMetadata(PriceStringFor(id));
         }
 
         public ProductCollection products
         {
             get { return m_Products; }
-        }
-
-        public void InitiatePurchase(string productId)
-        {
-            Product product = m_Products.WithID(productId);
-            if (product == null)
-            {
-                DeclinedProductIds.Add(productId);
-                m_Listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable), MakeMetadata(productId)) { availableToPurchase = false }, PurchaseFailureReason.ProductUnavailable);
-                return;
-            }
-            InitiatePurchase(product);
         }
 
         public void InitiatePurchase(Product product)
@@ -129,19 +117,11 @@ namespace UnityEngine.Purchasing
             }
             PayNextPurchase = false;
             s_TransactionCount++;
-            own.transactionID = "STANDIN-" + s_TransactionCount.ToString(CultureInfo.InvariantCulture);
-            own.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + own.transactionID + "\",\"Payload\":\"" + id + "\"}";
+            string transactionID = "STANDIN-" + s_TransactionCount.ToString(CultureInfo.InvariantCulture);
+            own.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transactionID + "\",\"Payload\":\"" + id + "\"}";
             s_Receipts[id] = own.receipt;
             PaidProductIds.Add(id);
             Deliver(own);
-        }
-
-        public void ConfirmPendingPurchase(Product product)
-        {
-            if (product != null)
-            {
-                m_Pending.RemoveAll(p => p.definition.id == product.definition.id);
-            }
         }
 
         public T GetExtension<T>() where T : IStoreExtension

@@ -22,8 +22,8 @@ namespace YoutubeLight
         public List<VideoInfo> videoInfos = new List<VideoInfo>();
 
         /// <summary>
-        /// Resolves the streams of a video into videoInfos and calls callback. With decryptionNeeded,
-        /// any stream that needs decryption is decrypted before the callback.
+        /// Resolves the streams of a video into videoInfos and calls callback. The stand-in's streams
+        /// need no decryption, so decryptionNeeded changes nothing.
         /// </summary>
         public IEnumerator GetDownloadUrls(Action callback, string videoUrl, bool decryptionNeeded)
         {
@@ -32,13 +32,6 @@ namespace YoutubeLight
             foreach (int resolution in Resolutions)
             {
                 infos.Add(new VideoInfo(VideoType.Mp4, resolution, MakeUrl(id, resolution)));
-            }
-            if (decryptionNeeded)
-            {
-                foreach (VideoInfo info in infos)
-                {
-                    Decrypt(info);
-                }
             }
             videoInfos = infos;
             if (callback != null)
@@ -63,7 +56,7 @@ namespace YoutubeLight
         }
 
         /// <summary>The address of one stream of a video id.</summary>
-        public static string MakeUrl(string id, int resolution)
+        private static string MakeUrl(string id, int resolution)
         {
             return BaseUrl + Uri.EscapeDataString(id ?? string.Empty) + "_" + resolution + ".mp4";
         }

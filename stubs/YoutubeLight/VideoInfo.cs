@@ -19,10 +19,5 @@ namespace YoutubeLight
         public bool RequiresDecryption { get; internal set; }
 
         public string DownloadUrl { get; internal set; }
-
-        public override string ToString()
-        {
-            return VideoType + " " + Resolution + "p " + DownloadUrl;
-        }
     }
 }

@@ -3,10 +3,6 @@ namespace YoutubeLight
 {
     public enum VideoType
     {
-        Mobile,
-        Flash,
-        Mp4,
-        WebM,
-        Unknown
+        Mp4
     }
 }

@@ -7,52 +7,27 @@ using UnityEngine;
 /// One running tween, added as a component to the object it animates. It waits "delay" seconds,
 /// then moves from the value found at that moment to the target over "time" seconds, following
 /// "easetype", looping as "looptype" says. Callbacks (onupdate, oncomplete) are sent with
-/// SendMessage to their target object (the tweened object unless "...target" is given), with the
-/// "...params" argument when one is given. Argument keys are matched without regard to case.
+/// SendMessage to their target object (the tweened object unless "...target" is given): a ValueTo's
+/// onupdate with the current value, oncomplete with "oncompleteparams" when one is given. Argument
+/// keys are matched without regard to case.
 /// </summary>
 public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeInQuad,
         easeOutQuad,
         easeInOutQuad,
-        easeInCubic,
-        easeOutCubic,
-        easeInOutCubic,
-        easeInQuart,
-        easeOutQuart,
-        easeInOutQuart,
-        easeInQuint,
-        easeOutQuint,
-        easeInOutQuint,
         easeInSine,
-        easeOutSine,
-        easeInOutSine,
-        easeInExpo,
         easeOutExpo,
-        easeInOutExpo,
-        easeInCirc,
-        easeOutCirc,
-        easeInOutCirc,
         linear,
-        spring,
-        easeInBounce,
         easeOutBounce,
-        easeInOutBounce,
         easeInBack,
-        easeOutBack,
-        easeInOutBack,
-        easeInElastic,
-        easeOutElastic,
-        easeInOutElastic,
-        punch
+        easeOutElastic
     }
 
     public enum LoopType
     {
         none,
-        loop,
         pingPong
     }
 
@@ -206,9 +181,6 @@ public class iTween : MonoBehaviour
         }
         switch (m_Loop)
         {
-            case LoopType.loop:
-                m_Elapsed = 0f;
-                break;
             case LoopType.pingPong:
                 m_Elapsed = 0f;
                 m_Forward = !m_Forward;
@@ -242,21 +214,7 @@ public class iTween : MonoBehaviour
         Vector3 end = start;
         if (Has(wholeKey))
         {
-            object whole = m_Args[wholeKey];
-            if (whole is Transform)
-            {
-                Transform t = (Transform)whole;
-                end = wholeKey == "scale" ? t.localScale : (m_IsLocal ? t.localPosition : t.position);
-            }
-            else if (whole is Vector2)
-            {
-                Vector2 v = (Vector2)whole;
-                end = new Vector3(v.x, v.y, start.z);
-            }
-            else
-            {
-                end = (Vector3)whole;
-            }
+            end = (Vector3)m_Args[wholeKey];
         }
         if (Has("x")) end.x = ToFloat(m_Args["x"]);
         if (Has("y")) end.y = ToFloat(m_Args["y"]);
@@ -298,34 +256,12 @@ public class iTween : MonoBehaviour
         {
             value = InterpolateValue(f);
         }
-        else if (Has("onupdateparams"))
-        {
-            value = m_Args["onupdateparams"];
-        }
         Send("onupdate", value, value != null);
     }
 
-    /// <summary>The current value of a ValueTo, of the type of its "from" argument.</summary>
+    /// <summary>The current value of a ValueTo between its numbers "from" and "to".</summary>
     private object InterpolateValue(float f)
     {
-        if (m_From is Vector3 || m_To is Vector3)
-        {
-            Vector3 a = (Vector3)m_From;
-            Vector3 b = (Vector3)m_To;
-            return a + (b - a) * f;
-        }
-        if (m_From is Vector2 || m_To is Vector2)
-        {
-            Vector2 a = (Vector2)m_From;
-            Vector2 b = (Vector2)m_To;
-            return a + (b - a) * f;
-        }
-        if (m_From is Color || m_To is Color)
-        {
-            Color a = (Color)m_From;
-            Color b = (Color)m_To;
-            return new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f);
-        }
         float fa = ToFloat(m_From);
         float fb = ToFloat(m_To);
         return fa + (fb - fa) * f;
@@ -410,68 +346,15 @@ public class iTween : MonoBehaviour
         switch (ease)
         {
             case EaseType.linear: return t;
-            case EaseType.easeInQuad: return t * t;
             case EaseType.easeOutQuad: return -t * (t - 2f);
             case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-            case EaseType.easeInCubic: return t * t * t;
-            case EaseType.easeOutCubic: { float u = t - 1f; return u * u * u + 1f; }
-            case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
-            case EaseType.easeInQuart: return t * t * t * t;
-            case EaseType.easeOutQuart: { float u = t - 1f; return 1f - u * u * u * u; }
-            case EaseType.easeInOutQuart: { float u = t - 1f; return t < 0.5f ? 8f * t * t * t * t : 1f - 8f * u * u * u * u; }
-            case EaseType.easeInQuint: return t * t * t * t * t;
-            case EaseType.easeOutQuint: { float u = t - 1f; return 1f + u * u * u * u * u; }
-            case EaseType.easeInOutQuint: { float u = t - 1f; return t < 0.5f ? 16f * t * t * t * t * t : 1f + 16f * u * u * u * u * u; }
             case EaseType.easeInSine: return 1f - (float)Math.Cos(t * half);
-            case EaseType.easeOutSine: return (float)Math.Sin(t * half);
-            case EaseType.easeInOutSine: return (float)(-(Math.Cos(Math.PI * t) - 1.0) / 2.0);
-            case EaseType.easeInExpo: return t <= 0f ? 0f : (float)Math.Pow(2.0, 10.0 * (t - 1.0));
             case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - (float)Math.Pow(2.0, -10.0 * t);
-            case EaseType.easeInOutExpo:
-                if (t <= 0f) return 0f;
-                if (t >= 1f) return 1f;
-                return t < 0.5f ? (float)Math.Pow(2.0, 20.0 * t - 10.0) / 2f : (2f - (float)Math.Pow(2.0, -20.0 * t + 10.0)) / 2f;
-            case EaseType.easeInCirc: return 1f - (float)Math.Sqrt(1.0 - t * t);
-            case EaseType.easeOutCirc: { float u = t - 1f; return (float)Math.Sqrt(1.0 - u * u); }
-            case EaseType.easeInOutCirc:
-                return t < 0.5f
-                    ? (float)(1.0 - Math.Sqrt(1.0 - 4.0 * t * t)) / 2f
-                    : (float)(Math.Sqrt(1.0 - Math.Pow(-2.0 * t + 2.0, 2.0)) + 1.0) / 2f;
-            case EaseType.easeInBounce: return 1f - Bounce(1f - t);
             case EaseType.easeOutBounce: return Bounce(t);
-            case EaseType.easeInOutBounce: return t < 0.5f ? (1f - Bounce(1f - 2f * t)) / 2f : (1f + Bounce(2f * t - 1f)) / 2f;
             case EaseType.easeInBack: return (back + 1f) * t * t * t - back * t * t;
-            case EaseType.easeOutBack: { float u = t - 1f; return 1f + (back + 1f) * u * u * u + back * u * u; }
-            case EaseType.easeInOutBack:
-                {
-                    float c = back * 1.525f;
-                    return t < 0.5f
-                        ? (2f * t) * (2f * t) * ((c + 1f) * 2f * t - c) / 2f
-                        : ((2f * t - 2f) * (2f * t - 2f) * ((c + 1f) * (2f * t - 2f) + c) + 2f) / 2f;
-                }
-            case EaseType.easeInElastic:
-                if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                return (float)(-Math.Pow(2.0, 10.0 * t - 10.0) * Math.Sin((t * 10.0 - 10.75) * (2.0 * Math.PI / 3.0)));
             case EaseType.easeOutElastic:
                 if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
                 return (float)(Math.Pow(2.0, -10.0 * t) * Math.Sin((t * 10.0 - 0.75) * (2.0 * Math.PI / 3.0)) + 1.0);
-            case EaseType.easeInOutElastic:
-                {
-                    if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                    double c = 2.0 * Math.PI / 4.5;
-                    return t < 0.5f
-                        ? (float)(-(Math.Pow(2.0, 20.0 * t - 10.0) * Math.Sin((20.0 * t - 11.125) * c)) / 2.0)
-                        : (float)(Math.Pow(2.0, -20.0 * t + 10.0) * Math.Sin((20.0 * t - 11.125) * c) / 2.0 + 1.0);
-                }
-            case EaseType.spring:
-                {
-                    double s = (Math.Sin(t * Math.PI * (0.2 + 2.5 * t * t * t)) * Math.Pow(1.0 - t, 2.2) + t) * (1.0 + 1.2 * (1.0 - t));
-                    return (float)s;
-                }
-            case EaseType.punch:
-                // Goes out and comes back to the start, as a punch does.
-                if (t <= 0f || t >= 1f) return 0f;
-                return (float)(Math.Pow(2.0, -10.0 * t) * Math.Sin(t * 6.0 * Math.PI));
             default: return t;
         }
     }

@@ -53,16 +53,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObject.GetComponents<T>();
@@ -93,49 +83,14 @@ namespace UnityEngine
             return gameObject.GetComponentInParent<T>();
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return gameObject.GetComponentsInParent<T>();
-        }
-
         public void SendMessage(string methodName)
         {
             gameObject.SendMessage(methodName);
         }
 
-        public void SendMessage(string methodName, object value)
-        {
-            gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            gameObject.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            gameObject.BroadcastMessage(methodName);
-        }
-
         public void BroadcastMessage(string methodName, object parameter)
         {
             gameObject.BroadcastMessage(methodName, parameter);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            gameObject.BroadcastMessage(methodName, parameter, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessageUpwards(methodName, value, options);
         }
     }
 
@@ -170,8 +125,6 @@ namespace UnityEngine
         internal readonly List<Host.InvokeTimer> m_Invokes = new List<Host.InvokeTimer>();
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout = true;
-
         public static void print(object message)
         {
             Debug.Log(message);
@@ -197,16 +150,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             m_Invokes.RemoveAll(i => i.MethodName == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return m_Invokes.Count > 0;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return m_Invokes.Exists(i => i.MethodName == methodName);
         }
 
         // ---- Coroutines ----
@@ -262,17 +205,6 @@ namespace UnityEngine
             foreach (Coroutine c in m_Coroutines.ToArray())
             {
                 if (c.Root == routine)
-                {
-                    c.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.MethodName == methodName)
                 {
                     c.Stop();
                 }

@@ -66,7 +66,6 @@ namespace UnityEngine
             Time.unscaledTime = 0f;
             Time.realtimeSinceStartup = 0f;
             Time.deltaTime = FrameTime;
-            Time.unscaledDeltaTime = FrameTime;
             Time.frameCount = 0;
             SceneManager.ResetScenes();
             Resources.ClearCache();
@@ -101,7 +100,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.unscaledDeltaTime = FrameTime;
             Time.time += Time.deltaTime;
             Time.unscaledTime += FrameTime;
             Time.realtimeSinceStartup += FrameTime;

@@ -1,10 +1,7 @@
 // Stand-in for Unity's UnityEngine.Object (engine, not rebuilt): names, destroyed objects that compare equal
 // to null, Instantiate (a copy of an object, its components' fields and its children), Destroy, Find.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -87,16 +84,6 @@ namespace UnityEngine
             Host.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Host.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            Host.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -127,46 +114,14 @@ namespace UnityEngine
             return Host.FindObjects(typeof(T), false).Cast<T>().ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Host.FindObjects(type, false).ToArray();
-        }
-
-        // ---- Instantiate ----
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Host.Clone(original, null, false, null, null);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Host.Clone(original, parent, false, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Host.Clone(original, parent, worldPositionStays, null, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Host.Clone(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Host.Clone(original, parent, false, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Host.Clone(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Host.Clone(original, null, false, position, rotation);
         }
     }
 
@@ -174,11 +129,5 @@ namespace UnityEngine
     {
         RequireReceiver = 0,
         DontRequireReceiver = 1
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
-        HideAndDontSave = 61
     }
 }

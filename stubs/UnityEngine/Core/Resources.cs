@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources, ScriptableObject and TextAsset (engine, not rebuilt): assets are read from
+// Stand-in for Unity's Resources and ScriptableObject (engine, not rebuilt): assets are read from
 // the game's Resources folder. A ScriptableObject asset is a JSON file of its serialized fields; art (sprites,
 // textures, clips, prefabs) is a blank placeholder named after the asset.
 using System;
@@ -14,38 +14,9 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             return (ScriptableObject)Activator.CreateInstance(type, true);
-        }
-    }
-
-    public class TextAsset : Object
-    {
-        private readonly string m_Text;
-
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_Text = text;
-        }
-
-        public string text
-        {
-            get { return m_Text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return System.Text.Encoding.UTF8.GetBytes(m_Text); }
         }
     }
 
@@ -64,11 +35,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         public static Object Load(string path, Type type)
@@ -91,7 +57,7 @@ namespace UnityEngine
         {
             string file = Path.Combine(RootPath, path);
             string name = Path.GetFileName(path.TrimEnd('/'));
-            if (typeof(ScriptableObject).IsAssignableFrom(type) || (type == typeof(Object) && File.Exists(file + ".json") && !typeof(TextAsset).IsAssignableFrom(type)))
+            if (typeof(ScriptableObject).IsAssignableFrom(type) || (type == typeof(Object) && File.Exists(file + ".json")))
             {
                 if (!File.Exists(file + ".json"))
                 {
@@ -108,11 +74,6 @@ namespace UnityEngine
                 JsonSerializer.Create(Settings()).Populate(o.CreateReader(), asset);
                 asset.name = name;
                 return asset;
-            }
-            if (typeof(TextAsset).IsAssignableFrom(type))
-            {
-                string found = new[] { ".txt", ".xml", ".json", ".bytes", ".csv", "" }.Select(e => file + e).FirstOrDefault(File.Exists);
-                return found == null ? null : new TextAsset(File.ReadAllText(found)) { name = name };
             }
             return Placeholder(type == typeof(Object) ? typeof(GameObject) : type, name);
         }
@@ -172,11 +133,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object
-        {
-            return Host.FindObjects(typeof(T), true).Concat(s_Cache.Values.OfType<T>()).Distinct().Cast<T>().ToArray();
-        }
-
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
             return Host.FindObjects(type, true).Concat(s_Cache.Values.Where(type.IsInstanceOfType)).Distinct().ToArray();
@@ -185,10 +141,6 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         // ---- JSON ----

@@ -23,11 +23,6 @@ namespace UnityEngine.SceneManagement
             m_Handle = handle;
         }
 
-        public int handle
-        {
-            get { return m_Handle; }
-        }
-
         public string path
         {
             get { return SceneManager.Info(m_Handle) == null ? "" : SceneManager.Info(m_Handle).Path; }
@@ -48,25 +43,10 @@ namespace UnityEngine.SceneManagement
             get { return SceneManager.Info(m_Handle) != null && SceneManager.Info(m_Handle).Loaded; }
         }
 
-        public bool IsValid()
-        {
-            return SceneManager.Info(m_Handle) != null;
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             int h = m_Handle;
             return Host.LiveObjects().Where(g => g.transform.parent == null && g.m_Scene == h).ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Handle == b.m_Handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Handle != b.m_Handle;
         }
 
         public override bool Equals(object other)
@@ -120,25 +100,9 @@ namespace UnityEngine.SceneManagement
             return s_Scenes.TryGetValue(handle, out info) ? info : null;
         }
 
-        public static int sceneCount
-        {
-            get { return s_Scenes.Count(s => s.Key != Host.DontDestroyScene && s.Value.Loaded); }
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(s_Active);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded)
-            {
-                return false;
-            }
-            s_Active = scene.m_Handle;
-            SceneForNewObjects = s_Active;
-            return true;
         }
 
         public static Scene GetSceneByName(string name)
@@ -151,11 +115,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             return new Scene(0);
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(s_Scenes.Where(s => s.Key != Host.DontDestroyScene && s.Value.Loaded).ElementAt(index).Key);
         }
 
         private static string PathOf(string nameOrPath)
@@ -193,18 +152,6 @@ namespace UnityEngine.SceneManagement
             s_Pending.Add(new KeyValuePair<string, LoadSceneMode>(PathOf(sceneBuildIndex), mode));
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneBuildIndex, mode);
-            return new AsyncOperation();
-        }
-
         public static bool UnloadScene(Scene scene)
         {
             SceneInfo info = Info(scene.m_Handle);
@@ -228,28 +175,6 @@ namespace UnityEngine.SceneManagement
                 sceneUnloaded(scene);
             }
             return true;
-        }
-
-        public static bool UnloadScene(string sceneName)
-        {
-            return UnloadScene(GetSceneByName(sceneName));
-        }
-
-        public static bool UnloadScene(int sceneBuildIndex)
-        {
-            return UnloadScene(GetSceneByName(PathOf(sceneBuildIndex)));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            UnloadScene(scene);
-            return new AsyncOperation();
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            UnloadScene(sceneName);
-            return new AsyncOperation();
         }
 
         /// <summary>Runs the loads asked for during the frame (the Host calls it at the end of each frame).</summary>

@@ -1,7 +1,6 @@
 // Stand-in for Unity's Bounds (engine, not rebuilt): an axis-aligned box by centre and size, as renderer and collider bounds give it.
 using System;
 using System.Globalization;
-using Newtonsoft.Json;
 
 namespace UnityEngine
 {
@@ -18,50 +17,9 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 center { get { return m_Center; } }
 
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-
-        [JsonIgnore]
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-
-        [JsonIgnore]
-        public Vector3 min
-        {
-            get { return m_Center - m_Extents; }
-            set { SetMinMax(value, max); }
-        }
-
-        [JsonIgnore]
-        public Vector3 max
-        {
-            get { return m_Center + m_Extents; }
-            set { SetMinMax(min, value); }
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
-        }
-
-        /// <summary>True if point is inside the box or on its faces.</summary>
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs)
-        {
-            return lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents;
-        }
-
-        public static bool operator !=(Bounds lhs, Bounds rhs)
-        {
-            return !(lhs == rhs);
-        }
+        public Vector3 size { get { return m_Extents * 2f; } }
 
         public bool Equals(Bounds other)
         {

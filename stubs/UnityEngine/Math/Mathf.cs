@@ -6,11 +6,7 @@ namespace UnityEngine
     /// <summary>Float maths in the engine's shapes (float in, float or int out).</summary>
     public static class Mathf
     {
-        public const float PI = 3.14159274f;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = 0.0174532924f;
-        public const float Rad2Deg = 57.29578f;
 
         /// <summary>Smallest positive float, as the engine defines it.</summary>
         public static readonly float Epsilon = float.Epsilon;
@@ -19,9 +15,7 @@ namespace UnityEngine
         public static int Abs(int value) { return Math.Abs(value); }
 
         public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static int Max(int a, int b) { return a > b ? a : b; }
 
         public static float Clamp(float value, float min, float max)
         {
@@ -62,38 +56,7 @@ namespace UnityEngine
             return value;
         }
 
-        /// <summary>a + (b - a) * t with t clamped to 0..1.</summary>
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
-        }
-
-        public static float LerpUnclamped(float a, float b, float t)
-        {
-            return a + (b - a) * t;
-        }
-
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-
-        public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-        public static float Round(float f) { return (float)Math.Round(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-
-        /// <summary>Nearest int; halves go to the even neighbour, as in the engine.</summary>
-        public static int RoundToInt(float f) { return (int)Math.Round(f); }
-
-        /// <summary>1 for zero or positive, -1 for negative.</summary>
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
-        /// <summary>True when a and b differ by less than a tiny relative amount.</summary>
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Random (engine, not rebuilt): the engine's random numbers, drawn from System.Random with a settable seed.
-using System;
 
 namespace UnityEngine
 {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application, RuntimePlatform, SystemLanguage and NetworkReachability (engine, not
-// rebuilt): the values a device would give, settable by the host (persistentDataPath, platform,
+// rebuilt): the values a device would give, settable by the host (persistentDataPath,
 // systemLanguage, internetReachability); Quit is recorded in HasQuit, not acted on.
 using System.IO;
 
@@ -23,7 +23,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
@@ -31,8 +30,8 @@ namespace UnityEngine
     {
         private static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "engine-standin-data");
 
-        /// <summary>The device this runs as (host-settable; a Linux player by default).</summary>
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        /// <summary>The device this runs as (a Linux player).</summary>
+        public static RuntimePlatform platform { get; } = RuntimePlatform.LinuxPlayer;
 
         /// <summary>The device's language (host-settable; English by default).</summary>
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

@@ -48,22 +48,6 @@ namespace UnityEngine
             get { return (float)m_Samples / m_Frequency; }
         }
 
-        /// <summary>Length in sample frames (one value per channel each).</summary>
-        public int samples
-        {
-            get { return m_Samples; }
-        }
-
-        public int channels
-        {
-            get { return m_Channels; }
-        }
-
-        public int frequency
-        {
-            get { return m_Frequency; }
-        }
-
         /// <summary>
         /// Fills data (interleaved channels) from sample frame offsetSamples on, wrapping round the
         /// end of the clip.
@@ -82,21 +66,6 @@ namespace UnityEngine
             for (int i = 0; i < data.Length; i++)
             {
                 data[i] = m_Data[(start + i) % m_Data.Length];
-            }
-            return true;
-        }
-
-        /// <summary>Writes data (interleaved channels) from sample frame offsetSamples on, wrapping round the end.</summary>
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            if (data == null)
-            {
-                return false;
-            }
-            int start = Wrap(offsetSamples) * m_Channels;
-            for (int i = 0; i < data.Length; i++)
-            {
-                m_Data[(start + i) % m_Data.Length] = data[i];
             }
             return true;
         }
@@ -128,7 +97,6 @@ namespace UnityEngine
 
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
 
         public AudioClip clip
@@ -218,30 +186,6 @@ namespace UnityEngine
             m_Running = false;
             m_Time = 0f;
             m_OneShotEnds.Clear();
-        }
-
-        public void Pause()
-        {
-            if (m_Running)
-            {
-                m_Time = time;
-                m_Running = false;
-            }
-        }
-
-        /// <summary>Plays a clip once beside the source's own clip; it counts towards isPlaying until it ends.</summary>
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || m_Pitch == 0f)
-            {
-                return;
-            }
-            m_OneShotEnds.Add(Time.time + clip.length / Math.Abs(m_Pitch));
         }
 
         /// <summary>Ends a non-looping run once the rest of the clip has played.</summary>

@@ -150,7 +150,7 @@ namespace UnityEngine
             foreach (Touch t in touches ?? new Touch[0])
             {
                 Touch touch = t;
-                if (touch.phase == TouchPhase.Moved && touch.deltaPosition == Vector2.zero)
+                if (touch.phase == TouchPhase.Moved && touch.deltaPosition.x == 0f && touch.deltaPosition.y == 0f)
                 {
                     foreach (Touch old in s_Touches)
                     {

@@ -8,20 +8,9 @@ namespace UnityEngine
         private bool m_Paused;
         private int m_ParticleCount;
 
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public bool isStopped
         {
             get { return !m_Playing && !m_Paused; }
-        }
-
-        /// <summary>Particles emitted since the last Clear.</summary>
-        public int particleCount
-        {
-            get { return m_ParticleCount; }
         }
 
         /// <summary>Plays if the GameObject is active; on an inactive one nothing happens.</summary>
@@ -41,26 +30,12 @@ namespace UnityEngine
             m_Paused = false;
         }
 
-        public void Pause()
-        {
-            if (m_Playing)
-            {
-                m_Playing = false;
-                m_Paused = true;
-            }
-        }
-
         public void Emit(int count)
         {
             if (count > 0)
             {
                 m_ParticleCount += count;
             }
-        }
-
-        public void Clear()
-        {
-            m_ParticleCount = 0;
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's 3D physics (engine, not rebuilt): Physics.Raycast against the enabled BoxCollider,
-// SphereCollider and CapsuleCollider components of active GameObjects, in world space through each
+// Stand-in for Unity's 3D physics (engine, not rebuilt): Physics.Raycast against the enabled BoxCollider
+// and CapsuleCollider components of active GameObjects, in world space through each
 // collider's transform; trigger messages (OnTriggerEnter/Stay/Exit) for overlapping world boxes when one
 // collider is a trigger and one side has a Rigidbody; Rigidbody velocity, forces and gravity. The host
 // runs Physics.Simulate once a frame.
@@ -11,8 +11,6 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
         Acceleration = 5
     }
 
@@ -20,7 +18,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
 
         public Transform transform
         {
@@ -173,33 +170,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        private float WorldRadius
-        {
-            get
-            {
-                float s = Math.Max(AxisScale(center, Vector3.right), Math.Max(AxisScale(center, Vector3.up), AxisScale(center, Vector3.forward)));
-                return Math.Abs(radius) * s;
-            }
-        }
-
-        internal override bool Intersect(Vector3 origin, Vector3 direction, out float distance)
-        {
-            return RaySphere(origin, direction, transform.TransformPoint(center), WorldRadius, out distance);
-        }
-
-        internal override void WorldBox(out Vector3 min, out Vector3 max)
-        {
-            Vector3 c = transform.TransformPoint(center);
-            min = max = c;
-            Physics.Grow(ref min, ref max, c, WorldRadius);
-        }
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center = Vector3.zero;
@@ -324,7 +294,6 @@ namespace UnityEngine
                 return false;
             }
             hitInfo.collider = bestCollider;
-            hitInfo.distance = best;
             hitInfo.point = origin + dir * best;
             return true;
         }

@@ -70,16 +70,6 @@ namespace UnityEngine
             return sprite;
         }
 
-        public Texture2D texture
-        {
-            get { return m_Texture; }
-        }
-
-        public Rect rect
-        {
-            get { return m_Rect; }
-        }
-
         /// <summary>Local-space box of the sprite in world units, offset by its pivot.</summary>
         public Bounds bounds
         {
@@ -129,21 +119,10 @@ namespace UnityEngine
             m_Floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            return m_Floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         /// <summary>Kept as a float, as the engine does.</summary>
         public void SetInt(string name, int value)
         {
             m_Floats[name] = value;
-        }
-
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
         }
     }
 
@@ -157,7 +136,6 @@ namespace UnityEngine
         public Material material
         {
             get { return materials[0]; }
-            set { materials[0] = value; }
         }
 
         /// <summary>The renderer's own materials (one, made on first use, unless set).</summary>
@@ -172,7 +150,6 @@ namespace UnityEngine
                 }
                 return m_Materials;
             }
-            set { m_Materials = value; }
         }
 
         /// <summary>World-space box; a renderer without a shape has a zero-size box at its position.</summary>

@@ -16,8 +16,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        private static ScreenOrientation s_Orientation = ScreenOrientation.Portrait;
-
         /// <summary>Width in pixels (settable by the host).</summary>
         public static int width = 1080;
 
@@ -29,10 +27,8 @@ namespace UnityEngine
 
         public static ScreenOrientation orientation
         {
-            get { return s_Orientation; }
             set
             {
-                s_Orientation = value;
                 bool landscape = value == ScreenOrientation.LandscapeRight;
                 if (landscape != (width > height))
                 {

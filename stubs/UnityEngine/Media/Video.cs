@@ -5,16 +5,13 @@ namespace UnityEngine.Video
 {
     public enum VideoSource
     {
-        VideoClip = 0,
         Url = 1
     }
 
     public enum VideoAudioOutputMode
     {
-        None = 0,
         AudioSource = 1,
-        Direct = 2,
-        APIOnly = 3
+        Direct = 2
     }
 
     public class VideoPlayer : MonoBehaviour
@@ -43,11 +40,6 @@ namespace UnityEngine.Video
         private float m_StartedAt;
         private float m_Length;
 
-        public bool isPrepared
-        {
-            get { return m_Prepared; }
-        }
-
         public bool isPlaying
         {
             get { return m_Playing; }
@@ -57,12 +49,6 @@ namespace UnityEngine.Video
         public double time
         {
             get { return m_Playing ? m_Time + (Time.time - m_StartedAt) : m_Time; }
-        }
-
-        /// <summary>Length in seconds of the prepared video (0 before it is prepared).</summary>
-        public double length
-        {
-            get { return m_Prepared ? m_Length : 0.0; }
         }
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled)

@@ -19,7 +19,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         /// <summary>A tap on the button: runs onClick unless the button is inactive, disabled or not interactable.</summary>

@@ -25,7 +25,6 @@ namespace UnityEngine
         public bool interactable
         {
             get { return m_Interactable; }
-            set { m_Interactable = value; }
         }
     }
 }

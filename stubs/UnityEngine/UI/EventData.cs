@@ -15,10 +15,7 @@ namespace UnityEngine.EventSystems
     /// <summary>One pointer's event: screen position, movement since the last event, where it was pressed.</summary>
     public class PointerEventData : BaseEventData
     {
-        public int pointerId;
         public Vector2 position;
-        public Vector2 delta;
-        public Vector2 pressPosition;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {

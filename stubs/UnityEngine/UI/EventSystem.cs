@@ -22,15 +22,6 @@ namespace UnityEngine.EventSystems
                 s_EventSystems.RemoveAll(e => e == null);
                 return s_EventSystems.Count > 0 ? s_EventSystems[0] : null;
             }
-            set
-            {
-                int index = s_EventSystems.IndexOf(value);
-                if (index > 0)
-                {
-                    s_EventSystems.RemoveAt(index);
-                    s_EventSystems.Insert(0, value);
-                }
-            }
         }
 
         /// <summary>Stand-in call for a new world: forgets every event system and clears PointerOverUI.</summary>

@@ -34,30 +34,25 @@ namespace UnityEngine.UI
         public RectTransform content
         {
             get { return m_Content; }
-            set { m_Content = value; }
         }
 
         public bool horizontal
         {
             get { return m_Horizontal; }
-            set { m_Horizontal = value; }
         }
 
         public bool vertical
         {
             get { return m_Vertical; }
-            set { m_Vertical = value; }
         }
 
         public RectTransform viewport
         {
             get { return m_Viewport; }
-            set { m_Viewport = value; }
         }
 
         public Vector2 normalizedPosition
         {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
             set
             {
                 SetNormalizedPosition(value.x, 0);
@@ -70,13 +65,6 @@ namespace UnityEngine.UI
         {
             get { return GetNormalizedPosition(0); }
             set { SetNormalizedPosition(value, 0); }
-        }
-
-        /// <summary>0 scrolled fully down, 1 fully up.</summary>
-        public float verticalNormalizedPosition
-        {
-            get { return GetNormalizedPosition(1); }
-            set { SetNormalizedPosition(value, 1); }
         }
 
         private RectTransform viewRect
