@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Texts by key in the player's language, read once from Resources/texts/language.xml. Each
+/// Texts by key in the player's language, read once from the Resources asset texts/language (an XML file). Each
 /// <text key="..."> entry holds one child per language code (es, en, pt, jp). A key the table
 /// lacks comes back as it is, so raw names can be passed in too.
 /// </summary>
@@ -38,24 +37,16 @@ public class Translation
         loadTexts();
     }
 
-    /// <summary>
-    /// The language file shipped beside the binaries (src/Resources is copied as Resources/).
-    /// </summary>
-    private static string getLanguageFilePath()
-    {
-        return Path.Combine(AppContext.BaseDirectory, "Resources", "texts", "language.xml");
-    }
-
     private void loadTexts()
     {
-        string path = getLanguageFilePath();
-        if (!File.Exists(path))
+        TextAsset file = Resources.Load<TextAsset>("texts/language");
+        if (file == null)
         {
-            Debug.LogError("Translation: language file not found " + path);
+            Debug.LogError("Translation: language file texts/language not found");
             return;
         }
 
-        XDocument doc = XDocument.Load(path);
+        XDocument doc = XDocument.Parse(file.text);
         foreach (XElement text in doc.Root.Elements("text"))
         {
             XAttribute key = text.Attribute("key");

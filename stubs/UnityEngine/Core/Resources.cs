@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources and ScriptableObject (engine, not rebuilt): assets are read from
+// Stand-in for Unity's Resources, ScriptableObject and TextAsset (engine, not rebuilt): assets are read from
 // the game's Resources folder. A ScriptableObject asset is a JSON file of its serialized fields; art (sprites,
 // textures, clips, prefabs) is a blank placeholder named after the asset.
 using System;
@@ -17,6 +17,21 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             return (ScriptableObject)Activator.CreateInstance(type, true);
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly string m_Text;
+
+        public TextAsset(string text)
+        {
+            m_Text = text;
+        }
+
+        public string text
+        {
+            get { return m_Text; }
         }
     }
 
@@ -74,6 +89,11 @@ namespace UnityEngine
                 JsonSerializer.Create(Settings()).Populate(o.CreateReader(), asset);
                 asset.name = name;
                 return asset;
+            }
+            if (type == typeof(TextAsset))
+            {
+                string found = new[] { ".txt", ".xml", ".json", ".bytes" }.Select(e => file + e).FirstOrDefault(File.Exists);
+                return found == null ? null : new TextAsset(File.ReadAllText(found)) { name = name };
             }
             return Placeholder(type == typeof(Object) ? typeof(GameObject) : type, name);
         }
