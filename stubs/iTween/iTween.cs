@@ -142,8 +142,8 @@ public class iTween : MonoBehaviour
         m_Time = Has("time") ? ToFloat(m_Args["time"]) : 1f;
         m_DelayLeft = Has("delay") ? ToFloat(m_Args["delay"]) : 0f;
         m_IsLocal = Has("islocal") && Convert.ToBoolean(m_Args["islocal"]);
-        m_Ease = Has("easetype") ? ParseEase(m_Args["easetype"]) : EaseType.easeOutExpo;
-        m_Loop = Has("looptype") ? ParseLoop(m_Args["looptype"]) : LoopType.none;
+        m_Ease = Has("easetype") ? ParseEnum(m_Args["easetype"], EaseType.linear) : EaseType.easeOutExpo;
+        m_Loop = Has("looptype") ? ParseEnum(m_Args["looptype"], LoopType.none) : LoopType.none;
         m_From = Has("from") ? m_Args["from"] : null;
         m_To = Has("to") ? m_Args["to"] : null;
     }
@@ -309,32 +309,14 @@ public class iTween : MonoBehaviour
         return Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    private static EaseType ParseEase(object value)
+    private static T ParseEnum<T>(object value, T fallback) where T : struct
     {
-        if (value is EaseType)
+        if (value is T)
         {
-            return (EaseType)value;
+            return (T)value;
         }
-        EaseType ease;
-        if (Enum.TryParse(value.ToString(), true, out ease))
-        {
-            return ease;
-        }
-        return EaseType.linear;
-    }
-
-    private static LoopType ParseLoop(object value)
-    {
-        if (value is LoopType)
-        {
-            return (LoopType)value;
-        }
-        LoopType loop;
-        if (Enum.TryParse(value.ToString(), true, out loop))
-        {
-            return loop;
-        }
-        return LoopType.none;
+        T parsed;
+        return Enum.TryParse(value.ToString(), true, out parsed) ? parsed : fallback;
     }
 
     // ---------------------------------------------------------------- easing
