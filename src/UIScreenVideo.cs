@@ -203,6 +203,7 @@ public class UIScreenVideo : MonoBehaviour {
 
 		this.fadeCloseScreen.SetActive (true);
 		this.currentScreen = ScreenActive.SC_FADE;
+		this.fadeCloseScreen.GetComponent <UIColorTween> ().PlayTween ();
 
 		// go to main scene!
 		if (goScreen == 0) {

@@ -3,6 +3,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
@@ -202,6 +203,28 @@ public class EpisodesTests : GameTest
         m_Controls.close();
         Assert.False(m_Video.gameObject.activeSelf);
         Assert.False(m_Episodes.playButton.interactable);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void CloseAndBackKey_FadeThenLeaveToMainOrGems()
+    {
+        // The room's game object (Game.Awake, SGameIA.init) lives on under the TV scene.
+        GameObject game = new GameObject("Game");
+        UnityEngine.Object.DontDestroyOnLoad(game);
+        SGameIA.init(Data, game.AddComponent<RoomTests.NeedsRunner>());
+        BuildTv();
+        Input.SetKey(KeyCode.Escape, true);
+        Host.Step();
+        Input.SetKey(KeyCode.Escape, false);
+        Host.StepSeconds(1f);
+        Assert.Equal("Assets/Scenes/Main.unity", SceneManager.GetActiveScene().path);
+        Assert.True(SPermanetVariables.isLastScreenVideoYoutube);
+
+        BuildTv();
+        m_Screen.closeScreenVideo(1);
+        Host.StepSeconds(1f);
+        Assert.Equal("Assets/Scenes/UIGems.unity", SceneManager.GetActiveScene().path);
         Assert.Empty(Host.Errors);
     }
 
