@@ -63,13 +63,8 @@ public class UICardGame : MonoBehaviour {
         lifesText.gameObject.GetComponent<UIColorTween>().PlayTween();
         lifesText.text = lifes.ToString();
 
-        // Both flags are set true just before the checks, so the branch taken is the gems offer
-        // until isPopupGemsUsed is set, then the exit popup.
         if (lifes <= 0)
         {
-            SGamePackageSave.GetInstance().m_IsGameBought = true;
-            isVideoPopupLaunched = true;
-
             SSoundManager.GetInstance().playSoundFX(TypeSound.TS_CARDGAME_POPUP);
 
             popUpPato.SetActive(true);

@@ -76,21 +76,33 @@ public class AdsTests : ShopTest
     }
 
     [Fact]
-    public void CardGameVideoGivesALife()
+    public void CardGameWithoutNoAds_AtNoLivesAVideoGivesALife_AndNoAdsStaysUnbought()
     {
         BuildCardGame();
         Host.Step(2);
-        LifePopup.gameObject.SetActive(true);
-        LifePopup.showPatoVideo(CardUI);
+        int money = CardsOf(managerCards.CardType.CT_MONEY)[0];
+        int[] others = CardsOf(managerCards.CardType.CT_GEMS);
+        for (int i = 0; i < 4; i++)
+        {
+            Flip(money, others[i % 2]);
+        }
+        Assert.True(LifePopup.video.activeSelf);
+        Assert.False(LifePopup.gems.activeSelf);
         Host.Step();
-        Button watch = LifePopup.video.transform.GetChild(1).GetComponent<Button>();
-        Assert.True(watch.interactable);
+        Assert.True(LifePopup.video.transform.GetChild(1).GetComponent<Button>().interactable);
 
         LifePopup.launchVideoReward();
         Host.StepSeconds(1.2f);
         Assert.Equal(1, RewardBasedVideoAd.ShowCount);
-        Assert.Equal("5", Lives);
+        Assert.Equal("1", Lives);
         Assert.False(LifePopup.gameObject.activeSelf);
+
+        Flip(money, others[0]);
+        Assert.True(LifePopup.exitLose.activeSelf);
+        LifePopup.closeGame();
+        Host.StepSeconds(1f);
+        Assert.Contains("Assets/Scenes/Main.unity", LoadedScenes);
+        Assert.False(Saved().m_IsGameBought);
         Assert.Empty(Host.Errors);
     }
 

@@ -1,5 +1,5 @@
 // Job 18, card game: opened from the room's tree, pairs give saved rewards, wrong pairs cost lives, and at
-// no lives a life is offered for gems.
+// no lives a life is offered for gems (no-ads bought) or for a video (AdsTests).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -61,8 +61,9 @@ public class CardGameTests : ShopTest
     }
 
     [Fact]
-    public void WrongPairsCostLives_AtNoneALifeIsOfferedForTenGems()
+    public void WrongPairsCostLives_AtNoneNoAdsBuyersAreOfferedALifeForTenGems()
     {
+        SGamePackageSave.GetInstance().m_IsGameBought = true;
         BuildCardGame();
         Host.Step(2);
         int gems = SGamePackageSave.GetInstance().m_Gems;
@@ -78,6 +79,7 @@ public class CardGameTests : ShopTest
         Flip(money, others[1]);
         Assert.Equal("0", Lives);
         Assert.True(LifePopup.gems.activeSelf);
+        Assert.False(LifePopup.video.activeSelf);
         Assert.Equal("10", LifePopup.gems.transform.GetChild(1).GetComponentInChildren<Text>().text);
 
         LifePopup.useGemsAddExtraLife();
