@@ -127,8 +127,7 @@ public class RootLevelLinker : MonoBehaviour
     }
     
     /// <summary>
-    /// Types 2 and 3 spawn a movable prefab; types 0, 1 and 5 toggle an existing scene object, and
-    /// other types do nothing.
+    /// Types 2 and 3 spawn a movable prefab; types 0, 1, 4 and 5 toggle an existing scene object.
     /// </summary>
     void InstanceIconDecoration(int type, Vector3 position, string name)
     {
@@ -167,7 +166,7 @@ public class RootLevelLinker : MonoBehaviour
                 newPrefab.GetComponent<ObjDecoration>().type = "WALL";
             }
         }
-        else if (type == 0 || type == 1 || type == 5)
+        else if (type == 0 || type == 1 || type == 4 || type == 5)
         {
             GameObject obj = FindHiddenObjects(name, typeof(GameObject)) as GameObject;
             // All siblings are switched off so only one option in the group is shown.

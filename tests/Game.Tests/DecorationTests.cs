@@ -37,6 +37,10 @@ public class DecorationTests : GameTest, IDisposable
         GameObject group = Child(stage.transform, "toilets");
         Child(group.transform, "StandardToilet");
         Child(group.transform, "WoodToilet", false);
+        GameObject effects = Child(stage.transform, "effects");
+        Child(effects.transform, "NoFX");
+        Child(effects.transform, "RainFX", false);
+        Child(effects.transform, "SnowFX", false);
         if (linker)
         {
             Child(stage.transform, "linker").AddComponent<RootLevelLinker>();
@@ -308,6 +312,39 @@ public class DecorationTests : GameTest, IDisposable
         Assert.True(container.GetChild(0).CompareTag("Decoration"));
         Assert.True(GameObject.Find("WoodToilet"));
         Assert.False(GameObject.Find("StandardToilet"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Theory]
+    [InlineData("RainFX")]
+    [InlineData("NoFX")]
+    public void AChosenEffectIsPutBackWithItsSiblingsOff_AfterAnotherRoomAndBack(string effect)
+    {
+        SGamePackageSave.GetInstance().m_inventoryDecoration.addDecorationBought("RainFX");
+        RoomScene(false);
+        MainScene();
+        Host.Step();
+        m_Ui.mainCanvas.openDecoration();
+        Host.StepSeconds(1.2f);
+        m_Ui.changeDecoration((int)DecorationData.DecorationType.DT_EFFECTS);
+        Host.Step();
+        Finger(960, 540, true);
+        Item(effect).onItemDown();
+        m_Ui.PointerEventTrigger(false);
+        Host.Step(2);
+        Finger(960, 540, false);
+        Item(effect).onItemUp();
+        Host.StepSeconds(0.2f);
+
+        SceneManager.sceneLoaded += (scene, mode) => RoomScene(true);
+        foreach (int room in new[] { 1, 3 })
+        {
+            SGamePackageSave.GetInstance().lastRoomLoaded = room;
+            SceneManager.LoadScene(room == 1 ? "Assets/Scenes/Bath.unity" : "Assets/Scenes/PlayGround.unity");
+            Host.Step(3);
+        }
+        Transform effects = GameObject.Find("effects").transform;
+        Assert.Equal(effect == "NoFX" ? new string[0] : new[] { effect }, effects.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => c.name));
         Assert.Empty(Host.Errors);
     }
 
