@@ -1,6 +1,7 @@
 // Room jobs 5 to 9: a tap on a prop walks the pet there, its room controller runs the action (the clip's events
 // called as the clip would), and the needs, inventory and scenes change.
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -307,7 +308,18 @@ public class RoomTests : GameTest
         Assert.False(m_Action.GetBool("clearedUp"));
         Assert.True(m_Action.GetBool("shower"));
 
-        bath.exitAction();
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            bath.exitAction();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Error:", log.ToString());
         Assert.True(m_Action.GetBool("exitShower"));
         EndedAndPetBack();
         Assert.Equal(70, Save.m_cleanness);

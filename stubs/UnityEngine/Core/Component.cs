@@ -92,6 +92,11 @@ namespace UnityEngine
         {
             gameObject.BroadcastMessage(methodName, parameter);
         }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            gameObject.BroadcastMessage(methodName, null, options);
+        }
     }
 
     public class Behaviour : Component
