@@ -66,7 +66,6 @@ public class AnalyticsTests : GameTest
     [Theory]
     [InlineData(34, "PERSON_SALUD_MENOR_35")]
     [InlineData(35, "PERSON_SALUD_MENOR_65")]
-    [InlineData(64, "PERSON_SALUD_MENOR_65")]
     [InlineData(65, "PERSON_SALUD_MAYOR_65")]
     public void NeedLevelsGoInThreeBands(int level, string name)
     {

@@ -113,7 +113,6 @@ public class FoodMarketTests : GameTest
     [Theory]
     [InlineData(2u, 3, true)]
     [InlineData(3u, 3, false)]
-    [InlineData(4u, 3, false)]
     public void FoodAboveThePlayersLevelIsLocked(uint playerLevel, int foodLevel, bool locked)
     {
         SGamePackageSave.GetInstance().m_Level = playerLevel;

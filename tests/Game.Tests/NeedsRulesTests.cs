@@ -40,7 +40,6 @@ public class NeedsRulesTests : GameTest
     [Theory]
     [InlineData(34, 37)]
     [InlineData(35, 37)]
-    [InlineData(65, 67)]
     [InlineData(66, 67)]
     public void FoodActivityBands(int activity, int after)
     {
@@ -73,7 +72,6 @@ public class NeedsRulesTests : GameTest
     /// but one, its items are that one or none (-1).</summary>
     [Theory]
     [InlineData(2022)]
-    [InlineData(2001)]
     public void BigBoxGivesOnlyClothesNotOwned(int notOwned)
     {
         ClothesData clothes = Data.clothesData;

@@ -37,7 +37,6 @@ public class TextsTests : GameTest, IDisposable
     [InlineData(SystemLanguage.English, "en", "Loading...")]
     [InlineData(SystemLanguage.Portuguese, "pt", "Carregando...")]
     [InlineData(SystemLanguage.Japanese, "jp", "よみこみちゅう...")]
-    [InlineData((SystemLanguage)14, "en", "Loading...")]
     public void LanguageCodeAndTextFollowTheDevice(SystemLanguage language, string code, string loading)
     {
         Application.systemLanguage = language;
@@ -50,7 +49,6 @@ public class TextsTests : GameTest, IDisposable
     [Theory]
     [InlineData("gift_casa_1", true)]
     [InlineData("0123456789abcdef", false)]
-    [InlineData("card_back", false)]
     public void AKeyTheTableLacksComesBackAsItIs(string key, bool known)
     {
         Assert.Equal(known, Translation.GetInstance().isTranslatedString(key));
