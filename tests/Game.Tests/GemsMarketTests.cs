@@ -134,13 +134,15 @@ public class GemsMarketTests : ShopTest
     {
         SGamePackageSave.GetInstance().m_IsWelcomeItemBought = welcomeBought;
         SGamePackageSave.GetInstance().m_TimeWelcomeItemBought = DateTime.Now.AddDays(-daysSinceFirstOffer).ToString();
-        DayOfWeek day = DateTime.Now.DayOfWeek;
-        bool weekend = day == DayOfWeek.Friday || day == DayOfWeek.Saturday || day == DayOfWeek.Sunday;
+        // The code reads the real clock: the day is read before and after the start, so a start across
+        // midnight accepts the answer of either day.
+        Func<bool> offered = () => DateTime.Now.DayOfWeek is DayOfWeek.Friday or DayOfWeek.Saturday or DayOfWeek.Sunday || (!welcomeBought && daysSinceFirstOffer < 2);
+        bool before = offered();
 
         MainScreenCtrl main = BuildMainScreen();
         PopupBuyData offer = Popup<PopupBuyData>(main);
         Assert.Empty(Host.Errors);
-        Assert.Equal(weekend || (!welcomeBought && daysSinceFirstOffer < 2), offer != null);
+        Assert.Contains(offer != null, new[] { before, offered() });
         if (welcomeBought && offer != null)
         {
             Assert.Equal("Weekend(Clone)", offer.name);
