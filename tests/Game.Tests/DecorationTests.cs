@@ -174,7 +174,7 @@ public class DecorationTests : GameTest, IDisposable
         Input.SetMouseButton(0, down);
     }
 
-    private static InventoryDecorationData.DecorationInfo Saved()
+    private new static InventoryDecorationData.DecorationInfo Saved()
     {
         SSaveLoad.load(false);
         return SGamePackageSave.GetInstance().m_inventoryDecoration.playgroundDecorationList.Single();

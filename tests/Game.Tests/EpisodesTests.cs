@@ -107,12 +107,6 @@ public class EpisodesTests : GameTest
         Host.Step(2);
     }
 
-    private static SGamePackageSave Saved()
-    {
-        SSaveLoad.load(false);
-        return SGamePackageSave.GetInstance();
-    }
-
     /// <summary>Lets playVideoYoutube's wall-clock start lie the given seconds back, as a real watch would.</summary>
     private void WatchedFor(double seconds)
     {

@@ -1,10 +1,13 @@
-// Test helpers: each test starts from an empty world, a new game and a save folder of its own, and plays
-// Unity's part (builds the objects a job touches, steps frames, taps).
+// Test helpers: each test starts from an empty world, a new game, an unpaid store and a save folder of its own,
+// and plays Unity's part (builds the objects a job touches, steps frames, taps).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -25,6 +28,7 @@ public abstract class GameTest : IDisposable
         Host.BuildScenes.Clear();
         Host.BuildScenes.AddRange(new[] { "Assets/Scenes/Intro.unity", "Assets/Scenes/Bath.unity", "Assets/Scenes/Kitchen.unity", "Assets/Scenes/PlayGround.unity", "Assets/Scenes/Room.unity", "Assets/Scenes/Main.unity" });
         ResetStatics();
+        StoreStandIn.Reset();
         new SGamePackageSave().setSave(new SGamePackageSave());
         Data = Resources.Load<ParametersDataGame>("data");
     }
@@ -95,5 +99,65 @@ public abstract class GameTest : IDisposable
     {
         component.gameObject.SetActive(true);
         return component;
+    }
+
+    /// <summary>The save on disk, read back; the game's current save stays in place.</summary>
+    protected static SGamePackageSave Saved()
+    {
+        SGamePackageSave live = SGamePackageSave.GetInstance();
+        SSaveLoad.load(false);
+        SGamePackageSave saved = SGamePackageSave.GetInstance();
+        live.setSave(live);
+        return saved;
+    }
+
+    /// <summary>
+    /// Fills the inspector references a scene leaves set: each empty GameObject, engine or tween component field gets
+    /// a blank object of its own under parent (by default a new root named after c), shown or hidden as active says;
+    /// object arrays get six hidden blanks (arrows), sound arrays one clip, events and other arrays empty ones; a field
+    /// of a game type takes the known object of that type.
+    /// </summary>
+    protected static T Wire<T>(T c, Transform parent = null, bool active = true, params object[] known) where T : Component
+    {
+        parent = parent ?? new GameObject(c.name + " parts").transform;
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            Type t = f.FieldType;
+            object value = f.GetValue(c);
+            if ((f.IsPrivate && !f.IsDefined(typeof(SerializeField))) || (value is UnityEngine.Object o ? o != null : value != null))
+            {
+                continue;
+            }
+            if (t == typeof(GameObject))
+            {
+                f.SetValue(c, Child(parent, f.Name, active));
+            }
+            else if (typeof(Component).IsAssignableFrom(t) && known.Any(t.IsInstanceOfType))
+            {
+                f.SetValue(c, known.First(t.IsInstanceOfType));
+            }
+            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (t.Namespace ?? "").StartsWith("UnityEngine") || typeof(UITweenBase).IsAssignableFrom(t))
+            {
+                GameObject blank = Child(parent, f.Name);
+                f.SetValue(c, typeof(Transform).IsAssignableFrom(t) ? blank.transform : blank.AddComponent(t));
+            }
+            else if (t == typeof(GameObject[]))
+            {
+                f.SetValue(c, Enumerable.Range(0, 6).Select(i => Child(parent, f.Name + i, false)).ToArray());
+            }
+            else if (t == typeof(AudioClip[]))
+            {
+                f.SetValue(c, new[] { new AudioClip() });
+            }
+            else if (t.IsArray)
+            {
+                f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+            }
+            else if (typeof(UnityEventBase).IsAssignableFrom(t))
+            {
+                f.SetValue(c, Activator.CreateInstance(t));
+            }
+        }
+        return c;
     }
 }

@@ -1,8 +1,6 @@
 // Main screen jobs: needs, XP and levels (3), change room (4), coins and gems shown (22), cheat panel (28),
 // and the need bars and fridge strip of issue 7. MainScreenBase builds the Main scene's objects.
-using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -11,36 +9,6 @@ using Xunit;
 
 public abstract class MainScreenBase : GameTest
 {
-    /// <summary>
-    /// Gives every empty public GameObject, Transform and engine/tween component field of c an object of
-    /// its own under holder, as the scene's inspector links would; fields of the game's own types are set
-    /// by the caller.
-    /// </summary>
-    protected static void Wire(Component c, Transform holder)
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type t = f.FieldType;
-            object value = f.GetValue(c);
-            if ((value is UnityEngine.Object && (UnityEngine.Object)value != null) || t.Assembly == typeof(Game).Assembly)
-            {
-                continue;
-            }
-            if (t == typeof(GameObject))
-            {
-                f.SetValue(c, Child(holder, f.Name));
-            }
-            else if (t == typeof(Transform))
-            {
-                f.SetValue(c, Child(holder, f.Name).transform);
-            }
-            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
-            {
-                f.SetValue(c, Child(holder, f.Name).AddComponent(t));
-            }
-        }
-    }
-
     /// <summary>The Main scene's screen controller at Canvas/MainScreen, woken (Start runs on the next
     /// frame) and given to SGameIA as Game.Awake does.</summary>
     protected MainScreenCtrl BuildMain(bool tutorial)
@@ -94,12 +62,6 @@ public abstract class MainScreenBase : GameTest
         talk.AddComponent<AudioSource>();
         talk.AddComponent<TalkListen>();
         return pet;
-    }
-
-    protected SGamePackageSave Saved()
-    {
-        SSaveLoad.load(false);
-        return SGamePackageSave.GetInstance();
     }
 }
 

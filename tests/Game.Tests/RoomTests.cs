@@ -1,7 +1,5 @@
 // Room jobs 5 to 9: a tap on a prop walks the pet there, its room controller runs the action (the clip's events
 // called as the clip would), and the needs, inventory and scenes change.
-using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -23,35 +21,6 @@ public class RoomTests : GameTest
     private SGamePackageSave Save
     {
         get { return SGamePackageSave.GetInstance(); }
-    }
-
-    /// <summary>Gives the unset inspector fields of engine types (objects, transforms, animators, tweens, UI,
-    /// particles, sounds) new objects under the scene root, as the scene wires them.</summary>
-    private static T Wire<T>(T c) where T : Component
-    {
-        Transform parts = new GameObject(c.name + " parts").transform;
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type t = f.FieldType;
-            if (f.GetValue(c) != null || f.IsInitOnly)
-            {
-                continue;
-            }
-            if (t == typeof(GameObject))
-            {
-                f.SetValue(c, Child(parts, f.Name));
-            }
-            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly == typeof(Animator).Assembly && !typeof(Renderer).IsAssignableFrom(t))
-            {
-                GameObject go = Child(parts, f.Name);
-                f.SetValue(c, t == typeof(Transform) ? go.transform : go.AddComponent(t));
-            }
-            else if (t == typeof(AudioClip[]))
-            {
-                f.SetValue(c, new[] { new AudioClip() });
-            }
-        }
-        return c;
     }
 
     /// <summary>The Main scene's part that a room action touches (menu, listener, taps, the pet) and the pet's

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -16,7 +15,6 @@ public abstract class ShopTest : GameTest
 
     protected ShopTest()
     {
-        StoreStandIn.Reset();
         RewardBasedVideoAd.ResetStandIn();
         GameObject holder = new GameObject("Assets");
         holder.SetActive(false);
@@ -38,16 +36,6 @@ public abstract class ShopTest : GameTest
     protected static T Add<T>(Transform parent, string name, bool active = true) where T : Component
     {
         return Child(parent, name, active).AddComponent<T>();
-    }
-
-    /// <summary>The save on disk, read back; the game's current save stays in place.</summary>
-    protected static SGamePackageSave Saved()
-    {
-        SGamePackageSave live = SGamePackageSave.GetInstance();
-        SSaveLoad.load(false);
-        SGamePackageSave saved = SGamePackageSave.GetInstance();
-        live.setSave(live);
-        return saved;
     }
 
     protected static T Popup<T>(Component screen) where T : Component

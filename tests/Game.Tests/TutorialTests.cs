@@ -1,8 +1,6 @@
 // The first-run tutorial, played as a new player meets it: each scene's objects are built as the scene loads,
 // the clips' animation events are called as the clips would, and the player's taps are given at each step.
-using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -233,7 +231,7 @@ public class TutorialTests : GameTest
                 BuildMain(root.transform, wires);
                 break;
             case "PlayGround":
-                Gift gift = Wire(Add<Gift>(wires, "gift"), wires);
+                Gift gift = Wire(Add<Gift>(wires, "gift"), wires, false);
                 Room<ControllerPlayGround, TutorialPlayground>(root.transform, wires, ControllerPlayGround.FOOTBAL, gift);
                 break;
             case "Kitchen":
@@ -247,7 +245,7 @@ public class TutorialTests : GameTest
                 room.Closer = Add<UIPositionTween>(Add<UICloserValues>(wires, "closer").transform, "Closer");
                 room.lamp = Add<LampBedBehaviour>(wires, "lampButton");
                 room.lamp.gameObject.AddComponent<UIPositionTween>();
-                Wire(room.lamp, wires);
+                Wire(room.lamp, wires, false);
                 m_Lamp = Add<Lamp>(root.transform, "Lamp");
                 m_Lamp.tag = ControllerRoom.BED;
                 Child(root.transform, ControllerRoom.TV).tag = ControllerRoom.TV;
@@ -258,17 +256,17 @@ public class TutorialTests : GameTest
                 m_Stars = Add<ConstaletionPanelCtrl>(root.transform, "panel");
                 m_Stars.data = Data;
                 m_Stars.constelations = new[] { m_Constellation };
-                Wire(Add<TutorialUIStar>(root.transform, "tutorial"), wires).constellations = m_Stars.constelations;
-                Wire(m_Constellation, wires);
-                Wire(m_Stars, wires);
+                Wire(Add<TutorialUIStar>(root.transform, "tutorial"), wires, false).constellations = m_Stars.constelations;
+                Wire(m_Constellation, wires, false);
+                Wire(m_Stars, wires, false);
                 break;
             case "Clothes":
                 m_Clothes = Add<ClothesPanelCtrl>(root.transform, "panel");
                 m_Clothes.data = Data.clothesData;
                 m_Clothes.pocoyo = Add<ClothesPocoyo>(wires, "pet").gameObject;
                 m_Clothes.fade = Add<UIColorTween>(wires, "fade").gameObject;
-                Wire(m_Clothes, wires);
-                m_ClothesStep = Wire(Add<TutorialClothes>(root.transform, "tutorial"), wires);
+                Wire(m_Clothes, wires, false);
+                m_ClothesStep = Wire(Add<TutorialClothes>(root.transform, "tutorial"), wires, false);
                 m_ClothesStep.shirt.onValueChanged.AddListener(on => m_Clothes.PressButton(0));
                 m_ClothesStep.right.onClick.AddListener(m_Clothes.PressRightArrow);
                 m_ClothesStep.use.onClick.AddListener(m_Clothes.UseThisCloth);
@@ -282,24 +280,24 @@ public class TutorialTests : GameTest
     private void BuildMain(Transform canvas, Transform wires)
     {
         m_Main = Add<MainScreenCtrl>(canvas, "MainScreen");
-        m_Main.microphone = Wire(Add<UIMicrophoneMain>(wires, "microphone"), wires);
+        m_Main.microphone = Wire(Add<UIMicrophoneMain>(wires, "microphone"), wires, false);
         m_Main.MainNotification = Add<ManagerNotificationPanel>(wires, "notifications").gameObject;
         m_Main.popupLevelup = Add<PopUpMarketGems>(wires, "popupLevelup").gameObject;
         m_Main.popupDecoration = Add<PopUpMarketGems>(wires, "popupDecoration").gameObject;
         GiftBoxMarket box = Add<GiftBoxMarket>(wires, "giftBox");
         DailyRewardGiftStatic gift = Add<DailyRewardGiftStatic>(box.transform, "static");
         gift.gameObject.AddComponent<UIScaleTween>();
-        gift.particles = Wire(Add<ParticlesDailyReward>(box.transform, "particles"), box.transform).gameObject;
+        gift.particles = Wire(Add<ParticlesDailyReward>(box.transform, "particles"), box.transform, false).gameObject;
         box.giftStatic = gift.gameObject;
-        Wire(gift, box.transform);
-        Wire(box, box.transform);
+        Wire(gift, box.transform, false);
+        Wire(box, box.transform, false);
         gift.gameObject.SetActive(false);
         box.gameObject.SetActive(false);
         m_Main.giftBox = box.gameObject;
         m_Main.DailyReward = Add<DailyReward>(wires, "dailyReward").gameObject;
         m_Main.DailyReward.SetActive(false);
-        Wire(m_Main, wires);
-        Wire(m_Main.MainNotification.GetComponent<ManagerNotificationPanel>(), wires);
+        Wire(m_Main, wires, false);
+        Wire(m_Main.MainNotification.GetComponent<ManagerNotificationPanel>(), wires, false);
         m_Main.Fade.OnCompleted.AddListener(m_Main.OpenGameRoom);
         Add<EventSystem>(canvas, "EventSystem");
         if (m_Decorating)
@@ -309,8 +307,8 @@ public class TutorialTests : GameTest
 
         Game game = Add<Game>(canvas, "Game");
         game.data = Data;
-        Wire(game, wires);
-        m_Menu = Wire(Add<TutorialMain>(canvas, "tutorial"), wires);
+        Wire(game, wires, false);
+        m_Menu = Wire(Add<TutorialMain>(canvas, "tutorial"), wires, false);
         m_Menu.HouseBtn = Btn(canvas, "House", m_Main.ToggleMenuRotation);
         m_Menu.LevelBtn = Btn(canvas, "Level", m_Main.ToggleisConstelationPanel);
         m_Menu.BathBtn = Btn(canvas, "Bath", () => m_Main.GotoGameRoom(1));
@@ -346,7 +344,7 @@ public class TutorialTests : GameTest
         decoration.list.objDecoration = item;
         decoration.list.nameDecoration = Add<UIColorTween>(wires, "itemName").gameObject;
         Add<Text>(decoration.list.nameDecoration.transform, "label");
-        Wire(decoration.list, wires);
+        Wire(decoration.list, wires, false);
         for (int i = 1; i <= 8; i++)
         {
             GameObject step = Add<UIAlphaTween>(wires, "tutorialStep" + i).gameObject;
@@ -355,10 +353,10 @@ public class TutorialTests : GameTest
         }
         GiftBoxDecoration gifts = Add<GiftBoxDecoration>(decoration.transform, "gifts");
         gifts.giftStatic = Add<UIScaleTween>(wires, "giftStatic").gameObject;
-        Wire(gifts, wires);
+        Wire(gifts, wires, false);
         gifts.gameObject.SetActive(false);
         decoration.popupDecorationGifts = gifts.gameObject;
-        return Wire(decoration, wires);
+        return Wire(decoration, wires, false);
     }
 
     /// <summary>A room: the pet (one outfit child per disguise), its action view, the prop it goes to, taps, talk and the step.</summary>
@@ -380,14 +378,14 @@ public class TutorialTests : GameTest
         taps.standard = m_Pet;
         taps.animator = m_Pet.GetComponentInChildren<Animator>(true);
         Add<AudioSource>(root, "talk").gameObject.AddComponent<TalkListen>();
-        Wire(m_Pet, wires);
-        Wire(action, wires, known);
+        Wire(m_Pet, wires, false);
+        Wire(action, wires, false, known);
         m_Action = action;
-        m_Step = Wire(Add<T>(root, "tutorial"), wires, m_Pet, action);
+        m_Step = Wire(Add<T>(root, "tutorial"), wires, false, m_Pet, action);
         if (m_Decorating)
         {
             Child(root, "DecorationObjectsContainer");
-            Wire(Add<ObjDecoration>(root, "itemDemoDecoration"), wires).enabled = false;
+            Wire(Add<ObjDecoration>(root, "itemDemoDecoration"), wires, false).enabled = false;
             Child(root, "stage").tag = "stage";
             GameObject toilets = Child(root, "Toilets");
             toilets.tag = toilets.name;
@@ -407,50 +405,6 @@ public class TutorialTests : GameTest
         GameObject go = Child(parent, name);
         go.AddComponent<Button>().onClick.AddListener(onClick);
         return go;
-    }
-
-    /// <summary>
-    /// Fills the inspector references a scene leaves set: each empty GameObject, engine or tween component field gets
-    /// a blank object of its own under parent, object arrays six blanks (arrows), events and other arrays empty ones;
-    /// a field of a game type takes the known object of that type.
-    /// </summary>
-    private static T Wire<T>(T c, Transform parent, params object[] known) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            Type t = f.FieldType;
-            object value = f.GetValue(c);
-            if ((f.IsPrivate && !f.IsDefined(typeof(SerializeField))) || (value is UnityEngine.Object o ? o != null : value != null))
-            {
-                continue;
-            }
-            if (t == typeof(GameObject))
-            {
-                f.SetValue(c, Child(parent, f.Name, false));
-            }
-            else if (typeof(Component).IsAssignableFrom(t) && known.Any(t.IsInstanceOfType))
-            {
-                f.SetValue(c, known.First(t.IsInstanceOfType));
-            }
-            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (t.Namespace ?? "").StartsWith("UnityEngine") || typeof(UITweenBase).IsAssignableFrom(t))
-            {
-                GameObject blank = Child(parent, f.Name);
-                f.SetValue(c, typeof(Transform).IsAssignableFrom(t) ? blank.transform : blank.AddComponent(t));
-            }
-            else if (t == typeof(GameObject[]))
-            {
-                f.SetValue(c, Enumerable.Range(0, 6).Select(i => Child(parent, f.Name + i, false)).ToArray());
-            }
-            else if (t.IsArray)
-            {
-                f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-            }
-            else if (typeof(UnityEventBase).IsAssignableFrom(t))
-            {
-                f.SetValue(c, Activator.CreateInstance(t));
-            }
-        }
-        return c;
     }
 
     /// <summary>A tap on a UI button or toggle: it acts only while shown, enabled and interactable.</summary>
