@@ -15,7 +15,6 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
 
-        private readonly string m_AdUnitId;
         private bool m_Loaded = false;
         private bool m_Hidden = false;
         private bool m_Destroyed = false;
@@ -24,12 +23,11 @@ namespace GoogleMobileAds.Api
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            m_AdUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request)
         {
-            if (m_Destroyed || request == null || string.IsNullOrEmpty(m_AdUnitId))
+            if (m_Destroyed)
             {
                 return;
             }

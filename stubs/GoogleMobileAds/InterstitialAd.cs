@@ -11,18 +11,16 @@ namespace GoogleMobileAds.Api
         /// <summary>How many interstitials were shown. A test may set it back to 0.</summary>
         public static int ShowCount = 0;
 
-        private readonly string m_AdUnitId;
         private bool m_Loaded = false;
         private bool m_Destroyed = false;
 
         public InterstitialAd(string adUnitId)
         {
-            m_AdUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request)
         {
-            if (m_Destroyed || request == null || string.IsNullOrEmpty(m_AdUnitId))
+            if (m_Destroyed)
             {
                 return;
             }

@@ -50,10 +50,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            if (request == null || string.IsNullOrEmpty(adUnitId))
-            {
-                return;
-            }
             m_Loaded = true;
         }
 

@@ -15,8 +15,6 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        ExistingPurchasePending,
-        ProductUnavailable,
         PaymentDeclined
     }
 

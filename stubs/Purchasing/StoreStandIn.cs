@@ -32,7 +32,6 @@ namespace UnityEngine.Purchasing
 
         private readonly IStoreListener m_Listener;
         private readonly ProductCollection m_Products;
-        private readonly List<Product> m_Pending = new List<Product>();
 
         internal StoreStandIn(IStoreListener listener, List<ProductDefinition> definitions)
         {
@@ -89,39 +88,23 @@ namespace UnityEngine.Purchasing
             get { return m_Products; }
         }
 
+        /// <summary>Buys product, one of products (the game passes no other).</summary>
         public void InitiatePurchase(Product product)
         {
-            if (product == null)
-            {
-                return;
-            }
             string id = product.definition.id;
-            Product own = m_Products.WithID(id);
-            if (own == null || !own.availableToPurchase)
-            {
-                DeclinedProductIds.Add(id);
-                m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                return;
-            }
-            if (m_Pending.Contains(own))
-            {
-                DeclinedProductIds.Add(id);
-                m_Listener.OnPurchaseFailed(own, PurchaseFailureReason.ExistingPurchasePending);
-                return;
-            }
             if (!PayNextPurchase)
             {
                 DeclinedProductIds.Add(id);
-                m_Listener.OnPurchaseFailed(own, PurchaseFailureReason.PaymentDeclined);
+                m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 return;
             }
             PayNextPurchase = false;
             s_TransactionCount++;
             string transactionID = "STANDIN-" + s_TransactionCount.ToString(CultureInfo.InvariantCulture);
-            own.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transactionID + "\",\"Payload\":\"" + id + "\"}";
-            s_Receipts[id] = own.receipt;
+            product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transactionID + "\",\"Payload\":\"" + id + "\"}";
+            s_Receipts[id] = product.receipt;
             PaidProductIds.Add(id);
-            Deliver(own);
+            Deliver(product);
         }
 
         public T GetExtension<T>() where T : IStoreExtension
@@ -151,11 +134,7 @@ namespace UnityEngine.Purchasing
 
         private void Deliver(Product product)
         {
-            PurchaseProcessingResult result = m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
-            if (result == PurchaseProcessingResult.Pending && !m_Pending.Contains(product))
-            {
-                m_Pending.Add(product);
-            }
+            m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace YoutubeLight
     /// <summary>
     /// Sits beside the video player. GetDownloadUrls fills videoInfos with one MP4 stream per
     /// resolution in Resolutions, at BaseUrl + id + "_" + resolution + ".mp4", then calls back at
-    /// once. A full watch address ("...watch?v=ID..." or "youtu.be/ID") is reduced to its id.
+    /// once. The game passes bare video ids.
     /// </summary>
     public class RequestResolver : MonoBehaviour
     {
@@ -27,11 +27,10 @@ namespace YoutubeLight
         /// </summary>
         public IEnumerator GetDownloadUrls(Action callback, string videoUrl, bool decryptionNeeded)
         {
-            string id = ExtractId(videoUrl);
             List<VideoInfo> infos = new List<VideoInfo>();
             foreach (int resolution in Resolutions)
             {
-                infos.Add(new VideoInfo(VideoType.Mp4, resolution, MakeUrl(id, resolution)));
+                infos.Add(new VideoInfo(VideoType.Mp4, resolution, MakeUrl(videoUrl, resolution)));
             }
             videoInfos = infos;
             if (callback != null)
@@ -41,13 +40,9 @@ namespace YoutubeLight
             yield break;
         }
 
-        /// <summary>Calls callback with the stream's usable address.</summary>
+        /// <summary>Calls callback with the stream's usable address (the stand-in's addresses are plain).</summary>
         public IEnumerator DecryptDownloadUrl(Action<string> callback, VideoInfo videoInfo)
         {
-            if (videoInfo != null)
-            {
-                Decrypt(videoInfo);
-            }
             if (callback != null)
             {
                 callback(videoInfo != null ? videoInfo.DownloadUrl : null);
@@ -59,40 +54,6 @@ namespace YoutubeLight
         private static string MakeUrl(string id, int resolution)
         {
             return BaseUrl + Uri.EscapeDataString(id ?? string.Empty) + "_" + resolution + ".mp4";
-        }
-
-        private static void Decrypt(VideoInfo info)
-        {
-            // The stand-in's addresses are plain, so nothing is left to decrypt.
-            info.RequiresDecryption = false;
-        }
-
-        private static string ExtractId(string videoUrl)
-        {
-            if (string.IsNullOrEmpty(videoUrl))
-            {
-                return string.Empty;
-            }
-            string id = videoUrl.Trim();
-            int at = id.IndexOf("v=", StringComparison.Ordinal);
-            if (at >= 0 && (at == 0 || id[at - 1] == '?' || id[at - 1] == '&'))
-            {
-                id = id.Substring(at + 2);
-            }
-            else
-            {
-                at = id.IndexOf("youtu.be/", StringComparison.OrdinalIgnoreCase);
-                if (at >= 0)
-                {
-                    id = id.Substring(at + "youtu.be/".Length);
-                }
-            }
-            int end = id.IndexOfAny(new char[] { '&', '?', '#' });
-            if (end >= 0)
-            {
-                id = id.Substring(0, end);
-            }
-            return id;
         }
     }
 }

@@ -15,9 +15,9 @@ namespace YoutubeLight
 
         public int Resolution { get; private set; }
 
-        /// <summary>True while DownloadUrl still has to go through RequestResolver.DecryptDownloadUrl.</summary>
-        public bool RequiresDecryption { get; internal set; }
+        /// <summary>Always false: the stand-in's addresses need no decryption.</summary>
+        public bool RequiresDecryption { get; }
 
-        public string DownloadUrl { get; internal set; }
+        public string DownloadUrl { get; }
     }
 }

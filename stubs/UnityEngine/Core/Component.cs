@@ -165,7 +165,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine(this, routine, null);
+            Coroutine c = new Coroutine(this, routine);
             m_Coroutines.Add(c);
             Host.Advance(c);
             return c;
@@ -184,12 +184,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            Coroutine c = StartCoroutine(routine);
-            if (c != null)
-            {
-                c.MethodName = methodName;
-            }
-            return c;
+            return StartCoroutine(routine);
         }
 
         public void StopCoroutine(Coroutine routine)

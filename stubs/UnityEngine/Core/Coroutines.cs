@@ -13,17 +13,14 @@ namespace UnityEngine
         internal readonly MonoBehaviour Owner;
         internal readonly IEnumerator Root;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
-        internal string MethodName;
         internal bool Done;
         internal object Waiting;
         internal float ResumeAt;
-        internal bool Realtime;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Owner = owner;
             Root = routine;
-            MethodName = methodName;
             Stack.Push(routine);
         }
 
@@ -86,10 +83,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get; internal set; }
-        public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
         private readonly Transform m_Transform;
         private string m_Tag = "Untagged";
 
-        public int layer;
-
         public GameObject(string name) : this(name, new Type[0])
         {
         }
@@ -103,12 +101,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null)
                 {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(r.m_Type0);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);

@@ -63,7 +63,6 @@ namespace UnityEngine
             s_EndOfFrame.Clear();
             Errors.Clear();
             Time.time = 0f;
-            Time.unscaledTime = 0f;
             Time.realtimeSinceStartup = 0f;
             Time.deltaTime = FrameTime;
             Time.frameCount = 0;
@@ -99,11 +98,9 @@ namespace UnityEngine
         private static void Frame()
         {
             Time.frameCount++;
-            Time.deltaTime = FrameTime * Time.timeScale;
+            Time.deltaTime = FrameTime;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += FrameTime;
             Time.realtimeSinceStartup += FrameTime;
-            Time.timeSinceLevelLoad += Time.deltaTime;
 
             foreach (MonoBehaviour b in Behaviours())
             {
@@ -201,7 +198,7 @@ namespace UnityEngine
             }
             if (c.ResumeAt > 0f)
             {
-                return (c.Realtime ? Time.realtimeSinceStartup : Time.time) >= c.ResumeAt - 1e-5f;
+                return Time.time >= c.ResumeAt - 1e-5f;
             }
             return true;
         }
@@ -673,7 +670,6 @@ namespace UnityEngine
             copy.m_IsAsset = true;
             map[source] = copy;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.m_ActiveSelf = source.m_ActiveSelf;
             Transform st = source.transform;
             Transform ct = copy.transform;

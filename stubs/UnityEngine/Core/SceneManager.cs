@@ -75,7 +75,6 @@ namespace UnityEngine.SceneManagement
         internal static int SceneForNewObjects;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
 
         internal static void ResetScenes()
         {
@@ -87,11 +86,10 @@ namespace UnityEngine.SceneManagement
             SceneForNewObjects = s_Active;
         }
 
-        /// <summary>Drops every handler of sceneLoaded and sceneUnloaded (the host's, between runs).</summary>
+        /// <summary>Drops every handler of sceneLoaded (the host's, between runs).</summary>
         public static void ClearHandlers()
         {
             sceneLoaded = null;
-            sceneUnloaded = null;
         }
 
         internal static SceneInfo Info(int handle)
@@ -170,10 +168,6 @@ namespace UnityEngine.SceneManagement
                 s_Active = s_Scenes.Keys.Where(k => k != Host.DontDestroyScene).DefaultIfEmpty(0).Last();
                 SceneForNewObjects = s_Active;
             }
-            if (sceneUnloaded != null)
-            {
-                sceneUnloaded(scene);
-            }
             return true;
         }
 
@@ -202,7 +196,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 s_Active = h;
-                Time.timeSinceLevelLoad = 0f;
             }
             Debug.Log("Scene loaded: " + path + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
             int previous = SceneForNewObjects;

@@ -5,11 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         private Transform m_Parent;
@@ -81,22 +76,10 @@ namespace UnityEngine
             return b == 0f ? 0f : a / b;
         }
 
+        /// <summary>Turns by eulers about the object's own axes.</summary>
         public void Rotate(Vector3 eulers)
         {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                m_LocalRotation = m_LocalRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
+            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
         }
 
         public void LookAt(Transform target)

@@ -1,12 +1,11 @@
-// Stand-in for Unity's Color (engine, not rebuilt): an RGBA colour of floats 0..1 with the named colours and operators the scripts use.
+// Stand-in for Unity's Color (engine, not rebuilt): an RGBA colour of floats 0..1 with the named colours the scripts use.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     /// <summary>An RGBA colour, each component a float (normally 0..1); public fields, mutable.</summary>
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -25,25 +24,5 @@ namespace UnityEngine
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-
-        public bool Equals(Color other)
-        {
-            return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Color && Equals((Color)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 }

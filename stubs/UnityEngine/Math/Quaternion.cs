@@ -1,12 +1,11 @@
 // Stand-in for Unity's Quaternion (engine, not rebuilt): rotations for the Transform stand-in, Euler angles in degrees in the engine's Z, X, Y order.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     /// <summary>A rotation as a quaternion (x, y, z, w); public fields, mutable like the engine's.</summary>
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -136,26 +135,6 @@ namespace UnityEngine
             res.y = (xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z;
             res.z = (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z;
             return res;
-        }
-
-        public bool Equals(Quaternion other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion && Equals((Quaternion)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
 
         /// <summary>Quaternion of the rotation whose matrix columns are the axes r, u, f.</summary>

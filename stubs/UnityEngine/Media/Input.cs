@@ -1,7 +1,6 @@
-// Stand-in for Unity's Input (engine, not rebuilt): the host sets the mouse, keys and touches through the
-// stand-in's own API (SetMousePosition, SetMouseButton, SetKey, SetTouches); presses and releases show for
-// one frame, until the core's Host calls Input.NextFrame at the end of the frame. Touches then move on:
-// Began and Moved become Stationary, Ended and Canceled are removed.
+// Stand-in for Unity's Input (engine, not rebuilt): the host sets the mouse and keys through the stand-in's
+// own API (SetMousePosition, SetMouseButton, SetKey); presses and releases show for one frame, until the
+// core's Host calls Input.NextFrame at the end of the frame. No finger is ever down: touchCount is 0.
 using System;
 using System.Collections.Generic;
 
@@ -11,9 +10,7 @@ namespace UnityEngine
     {
         Began = 0,
         Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Ended = 3
     }
 
     public enum KeyCode
@@ -24,10 +21,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
+        public int fingerId { get; }
+        public Vector2 position { get; }
+        public TouchPhase phase { get; }
     }
 
     public static class Input
@@ -41,9 +37,8 @@ namespace UnityEngine
         private static readonly bool[] s_ButtonDown = new bool[3];
         private static readonly bool[] s_ButtonUp = new bool[3];
         private static readonly HashSet<KeyCode> s_KeysHeld = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
-        private static List<Touch> s_Touches = new List<Touch>();
+        private static readonly List<Touch> s_Touches = new List<Touch>();
 
         public static bool multiTouchEnabled = true;
 
@@ -81,13 +76,10 @@ namespace UnityEngine
             return s_Touches[index];
         }
 
-        /// <summary>
-        /// "Mouse X" / "Mouse Y": this frame's pointer movement in pixels times 0.1 (the first touch's
-        /// deltaPosition while a finger is down, as the engine's touch-to-mouse mapping does).
-        /// </summary>
+        /// <summary>"Mouse X" / "Mouse Y": this frame's pointer movement in pixels times 0.1.</summary>
         public static float GetAxis(string axisName)
         {
-            Vector2 delta = s_Touches.Count > 0 ? s_Touches[0].deltaPosition : (Vector2)(s_MousePosition - s_LastFrameMousePosition);
+            Vector2 delta = s_MousePosition - s_LastFrameMousePosition;
             if (axisName == "Mouse X")
             {
                 return delta.x * MouseAxisSensitivity;
@@ -124,15 +116,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Presses or releases a key; the change shows as Down/Up for one frame.</summary>
+        /// <summary>Presses or releases a key; a release shows as Up for one frame.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
             if (down)
             {
-                if (s_KeysHeld.Add(key))
-                {
-                    s_KeysDown.Add(key);
-                }
+                s_KeysHeld.Add(key);
             }
             else if (s_KeysHeld.Remove(key))
             {
@@ -140,60 +129,20 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// The touches of the coming frame (none = no finger down). A Moved touch given without
-        /// deltaPosition gets the move from the same finger's last position.
-        /// </summary>
-        public static void SetTouches(params Touch[] touches)
-        {
-            List<Touch> next = new List<Touch>();
-            foreach (Touch t in touches ?? new Touch[0])
-            {
-                Touch touch = t;
-                if (touch.phase == TouchPhase.Moved && touch.deltaPosition.x == 0f && touch.deltaPosition.y == 0f)
-                {
-                    foreach (Touch old in s_Touches)
-                    {
-                        if (old.fingerId == touch.fingerId)
-                        {
-                            touch.deltaPosition = touch.position - old.position;
-                        }
-                    }
-                }
-                next.Add(touch);
-            }
-            s_Touches = next;
-        }
-
         /// <summary>Called by the core's Host at the end of every frame: one-frame presses and releases end.</summary>
         internal static void NextFrame()
         {
             Array.Clear(s_ButtonDown, 0, s_ButtonDown.Length);
             Array.Clear(s_ButtonUp, 0, s_ButtonUp.Length);
-            s_KeysDown.Clear();
             s_KeysUp.Clear();
             s_LastFrameMousePosition = s_MousePosition;
-            List<Touch> next = new List<Touch>();
-            foreach (Touch t in s_Touches)
-            {
-                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
-                {
-                    continue;
-                }
-                Touch touch = t;
-                touch.phase = TouchPhase.Stationary;
-                touch.deltaPosition = Vector2.zero;
-                next.Add(touch);
-            }
-            s_Touches = next;
         }
 
-        /// <summary>Host API: nothing pressed, no touches, pointer at the origin (for a new world).</summary>
+        /// <summary>Host API: nothing pressed, pointer at the origin (for a new world).</summary>
         internal static void Reset()
         {
             Array.Clear(s_ButtonHeld, 0, s_ButtonHeld.Length);
             s_KeysHeld.Clear();
-            s_Touches = new List<Touch>();
             s_MousePosition = Vector3.zero;
             NextFrame();
         }

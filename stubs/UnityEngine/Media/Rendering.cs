@@ -49,7 +49,6 @@ namespace UnityEngine
     {
         private const float PixelsPerUnit = 100f;
 
-        private Texture2D m_Texture;
         private Rect m_Rect;
         private Vector2 m_Pivot;
 
@@ -64,7 +63,6 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite sprite = new Sprite();
-            sprite.m_Texture = texture;
             sprite.m_Rect = rect;
             sprite.m_Pivot = pivot;
             return sprite;

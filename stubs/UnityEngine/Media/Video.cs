@@ -29,8 +29,6 @@ namespace UnityEngine.Video
         public string url;
         public VideoAudioOutputMode audioOutputMode = VideoAudioOutputMode.Direct;
 
-        private readonly bool[] m_AudioTracks = new bool[1];
-        private AudioSource m_TargetAudioSource;
         private bool m_Preparing;
         private int m_PrepareFrame;
         private bool m_Prepared;
@@ -51,20 +49,13 @@ namespace UnityEngine.Video
             get { return m_Playing ? m_Time + (Time.time - m_StartedAt) : m_Time; }
         }
 
+        /// <summary>No sound is played, so the audio settings are not kept.</summary>
         public void EnableAudioTrack(ushort trackIndex, bool enabled)
         {
-            if (trackIndex < m_AudioTracks.Length)
-            {
-                m_AudioTracks[trackIndex] = enabled;
-            }
         }
 
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source)
         {
-            if (trackIndex == 0)
-            {
-                m_TargetAudioSource = source;
-            }
         }
 
         /// <summary>Starts preparing; isPrepared and prepareCompleted come on the next frame.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI.Graphic and MaskableGraphic (engine, not rebuilt): a drawn UI element's
-// colour and whether it takes pointer hits. Nothing is drawn.
+// colour. Nothing is drawn and no UI raycasts are made, so raycastTarget is not kept.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,20 +9,16 @@ namespace UnityEngine.UI
         [SerializeField]
         private Color m_Color = Color.white;
 
-        [SerializeField]
-        private bool m_RaycastTarget = true;
-
         public virtual Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
         }
 
-        /// <summary>Whether the element takes pointer hits (blocks what is behind it).</summary>
+        /// <summary>Whether the element takes pointer hits (blocks what is behind it); not kept.</summary>
         public virtual bool raycastTarget
         {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
+            set { }
         }
     }
 
