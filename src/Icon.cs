@@ -157,6 +157,8 @@ public class Icon : MonoBehaviour
             food.putTotalAmount(); // Devuelve la cantidad.
             // The icon is restored to its local slot because the eating move was in world space.
             transform.localPosition = new Vector3(position.x,position.y,position.z);
+            // The collider was off when the icon left the mouth, so no exit event cleared the flag.
+            touchMouth = false;
             boxCollider.enabled = true;
             iTween.ScaleTo(gameObject, iTween.Hash("x", 1f, "y",1 , "z", 1f, "time", 0.3f,"islocal",true,"easetype", "easeOutQuad"));
         }else{

@@ -261,9 +261,14 @@ public static class SGameIA
 						// Without "T", t is the fixed period in seconds passed to WaitForSeconds.
 						// With "T", t becomes a growth factor applied after a first 60-second
 						// wait; see recalculateValue.
+						// A timer still running from an earlier start, or from an earlier item of
+						// this action, is stopped before its handle is replaced.
+						if (courotineSleep != null){
+							monobehaviour.StopCoroutine(courotineSleep);
+						}
 						if (t.IndexOf("T") == -1){
 							// The handle is kept so that the matching stop call (start false) can
-							// end this timer. A new start replaces the stored handle.
+							// end this timer.
 							courotineSleep = recalculateValue(float.Parse(t), "sleep", int.Parse(v));
 							monobehaviour.StartCoroutine(courotineSleep);
 						} else {
@@ -328,6 +333,9 @@ public static class SGameIA
 						string v = split2[0]; // Valor
 						string t = split2[1]; // Tiempo (Minutos \ Intervalo de minutos T)
 
+						if (courotineHygiene != null){
+							monobehaviour.StopCoroutine(courotineHygiene);
+						}
 						if (t.IndexOf("T") == -1){
 							courotineHygiene = recalculateValue(float.Parse(t), "hygiene", int.Parse(v));
 							monobehaviour.StartCoroutine(courotineHygiene);
@@ -398,6 +406,9 @@ public static class SGameIA
 						string v = split2[0]; // Valor
 						string t = split2[1]; // Tiempo (Minutos \ Intervalo de minutos T)
 
+						if (courotineHungry != null){
+							monobehaviour.StopCoroutine(courotineHungry);
+						}
 						if (t.IndexOf("T") == -1){
 							courotineHungry = recalculateValue(float.Parse(t), "hungry", int.Parse(v));
 							monobehaviour.StartCoroutine(courotineHungry);
@@ -461,6 +472,9 @@ public static class SGameIA
 						string v = split2[0]; // Valor
 						string t = split2[1]; // Tiempo (Minutos \ Intervalo de minutos T)
 
+						if (courotineHappiness != null){
+							monobehaviour.StopCoroutine(courotineHappiness);
+						}
 						if (t.IndexOf("T") == -1){
 							courotineHappiness = recalculateValue(float.Parse(t), "happiness", int.Parse(v));
 							monobehaviour.StartCoroutine(courotineHappiness);

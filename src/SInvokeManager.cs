@@ -69,8 +69,14 @@ public class SInvokeManager : MonoBehaviour{
 				float d = m_ListInvoke[i].delay;
 				d-=Time.deltaTime;
 				if(d<=0){
-					callMethod(m_ListInvoke[i]);
+					// Removed before the call, as the called method may cancel the invokes; the walk
+					// then goes on only over what is left.
+					mapInvoke map = m_ListInvoke[i];
 					m_ListInvoke.RemoveAt(i);
+					callMethod(map);
+					if(i>m_ListInvoke.Count){
+						i=m_ListInvoke.Count;
+					}
 				}else{
 					// mapInvoke is a struct, so setD returns a copy that has to be stored back.
 					m_ListInvoke[i]=m_ListInvoke[i].setD(d);

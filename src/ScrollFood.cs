@@ -104,8 +104,9 @@ public class ScrollFood : MonoBehaviour
         for (int i = 0; i < max; i++){
 
             Object _image = listFood[i];
-            // A food with no icon is dropped from the inventory and from listFood, and the strip
-            // is rebuilt with one fewer slot. The break skips the rest of this pass.
+            // A food with no icon is dropped from the inventory and from listFood; the icons made
+            // so far are removed and the strip is rebuilt with no more slots than foods left. The
+            // break skips the rest of this pass.
             if(_image == null){
                 Destroy(listFood[i]);
                 SGamePackageSave.GetInstance().m_inventory.removeFood(_listInventoryFood[i].IdFood,true);
@@ -154,7 +155,11 @@ public class ScrollFood : MonoBehaviour
             _foodScript.activateDrag(true);
         }
         if(_valueVerifyDelete == true){
-            createObjecstScroll(max - 1);
+            for (int i = 0; i < activeFood.Count; i++){
+                activeFood[i].deleteFood();
+            }
+            activeFood.Clear();
+            createObjecstScroll(listFood.Count < max ? listFood.Count : max);
         }
     }
     /// Se actualiza con la nueva imagen.
@@ -355,12 +360,13 @@ public class ScrollFood : MonoBehaviour
 
     ///< Verifica si en uno de los objetos del scrol esta activo en la tortuga.
     private bool validateIcon(){
-        // The part of the asset name before the first dot is compared with the food tags.
-        string []_name = listFood[numIcons].name.Split('.');
+        // The fridge food at numIcons is compared by id with the foods on screen, as foods of one
+        // type share a tag.
+        int _idFood = SGamePackageSave.GetInstance().m_inventory.fridgeElements()[numIcons].IdFood;
         bool _value = true;
         for (var i = 0; i < activeFood.Count; i++){
             Food _icon = activeFood[i];
-            if(activeFood[i]._tag == _name[0]){
+            if(activeFood[i].getIdFood() == _idFood){
                 _value = false;
                 break;
             }

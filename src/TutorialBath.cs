@@ -70,6 +70,7 @@ public class TutorialBath : MonoBehaviour {
     /// </summary>
     public void StartTutorial01()
     {
+        controller.startActionAction -= StartTutorial01;
         tutorialMain.BlockScreen.SetActive(false);
 
         // Lavar la cara

@@ -78,8 +78,7 @@ public class TutorialMain : MonoBehaviour {
 
         enabled = SPermanetVariables.InTutorialMode;
 
-        // After the tutorial ends every button is clickable again, except Decoration, which keeps
-        // its last value.
+        // After the tutorial ends every button is clickable again.
         if (!enabled)
         {
             HouseBtn.GetComponent<Button>().enabled = true;
@@ -88,6 +87,7 @@ public class TutorialMain : MonoBehaviour {
             KitchenBtn.GetComponent<Button>().enabled = true;
             PlaygroundBtn.GetComponent<Button>().enabled = true;
             RoomBtn.GetComponent<Button>().enabled = true;
+            DecorationBtn.GetComponent<Button>().enabled = true;
         }
     }
 }

@@ -48,6 +48,12 @@ public class UICloserValues : MonoBehaviour
         }
 	}
 
+    void OnDestroy()
+    {
+        // The event is static, so a destroyed object would otherwise stay on it.
+        SGameIA.OnParameterChanged -= ValueChanged;
+    }
+
     /// <summary>
     /// Only the control matching the property is left active; every other one is hidden, so passing
     /// another value hides all four.

@@ -104,6 +104,18 @@ public class MainScreenTests : MainScreenBase
     }
 
     [Fact]
+    public void NeedBarsOfAnUnloadedSceneAreNoLongerRedrawn()
+    {
+        UICloserValues closer = Activate(Wire(Make<UICloserValues>("CloserValues")));
+        Host.Step();
+        Object.Destroy(closer.gameObject);
+        Host.Step();
+        SGamePackageSave.GetInstance().m_sleep = 10;
+        SGameIA.SendChangesInParameter(SGameIA.IAProperty.Sleep, -70);
+        Assert.Equal(0.8f, closer.Sleep.fillAmount);
+    }
+
+    [Fact]
     public void ChangeRoomUnloadsOldRoomAndOpensNewOneAtItsProp()
     {
         MainScreenCtrl main = BuildMain(false);

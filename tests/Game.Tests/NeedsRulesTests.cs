@@ -36,6 +36,27 @@ public class NeedsRulesTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
+    /// <summary>A timed rule started twice, or held by two items of the action, ends with the action's stop.</summary>
+    [Theory]
+    [InlineData(1, 2)]
+    [InlineData(2, 1)]
+    public void TimedRuleEndsWithItsStop(int items, int starts)
+    {
+        Data.actionsData.actions.RemoveAll(a => a.actionName == SGameIA.CONNECTION);
+        Data.actionsData.actions.AddRange(Enumerable.Repeat(new ActionsData.ActionItem { actionName = "Test", sleepRule = "-5/30", hygieneRule = "", hungryRule = "", happinessRule = "" }, items));
+        InitIA();
+        for (int i = 0; i < starts; i++)
+        {
+            SGameIA.recalculateIAWithAction("Test");
+        }
+        Host.StepSeconds(35);
+        SGameIA.recalculateIAWithAction("Test", false);
+        int stopped = SGamePackageSave.GetInstance().m_sleep;
+        Host.StepSeconds(95);
+
+        Assert.Equal(stopped, SGamePackageSave.GetInstance().m_sleep);
+    }
+
     /// <summary>Food 0 gives activity +3 below 35, +2 from 35 to 65, +1 above 65.</summary>
     [Theory]
     [InlineData(34, 37)]

@@ -2,6 +2,7 @@
 // called as the clip would), and the needs, inventory and scenes change.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -150,7 +151,7 @@ public class RoomTests : GameTest
 
     // ---- 6: kitchen ----
 
-    /// <summary>The fridge strip and its food prefab (icon, amount, collider), fed from the fridge inventory.</summary>
+    /// <summary>The fridge strip and its food prefab (amount; the icon and its collider on a child), fed from the fridge inventory.</summary>
     private ScrollFood Fridge(ControllerKitchen kitchen, Transform mouth)
     {
         ScrollFood strip = Make<ScrollFood>("Fridge");
@@ -159,10 +160,11 @@ public class RoomTests : GameTest
         GameObject food = Child(strip.transform, "Food");
         Food f = food.AddComponent<Food>();
         f.textMesh = food.AddComponent<TextMesh>();
-        food.AddComponent<BoxCollider>();
-        f.icon = food.AddComponent<Icon>();
-        f.icon.spriteRenderer = food.AddComponent<SpriteRenderer>();
-        f.icon.icon = Child(food.transform, "Image");
+        GameObject icon = Child(food.transform, "Icon");
+        icon.AddComponent<BoxCollider>();
+        f.icon = icon.AddComponent<Icon>();
+        f.icon.spriteRenderer = icon.AddComponent<SpriteRenderer>();
+        f.icon.icon = Child(icon.transform, "Image");
         f.icon.pointMouth = mouth;
         f.icon.controllerKitchen = kitchen;
         strip.prefFood = food;
@@ -219,6 +221,76 @@ public class RoomTests : GameTest
         Assert.Equal(3, shown.Length);
         Assert.Contains(shown, f => f.getIdFood() == 3);
         Assert.Empty(Host.Errors);
+    }
+
+    /// <summary>A sprite whose name may be read only a bounded number of times, so an endless search fails.</summary>
+    private class CountedSprite : Sprite
+    {
+        private int m_Reads;
+
+        public override string name
+        {
+            get { Assert.True(++m_Reads < 50); return base.name; }
+            set { base.name = value; }
+        }
+    }
+
+    /// <summary>The fridge strip over foods 36, 1, 2 and 3 whose icon is changed first (null: missing), at the table.</summary>
+    private ScrollFood FridgeAtTable(Sprite icon, params int[] changed)
+    {
+        foreach (int id in new[] { 1, 2, 3 })
+        {
+            Save.m_inventory.addFood(id);
+        }
+        foreach (int id in changed)
+        {
+            int k = Data.foodDataItem.food.FindIndex(f => f.UID == id);
+            FoodDataItem.FoodItem item = Data.foodDataItem.food[k];
+            item.icon = icon;
+            Data.foodDataItem.food[k] = item;
+        }
+        ControllerKitchen kitchen = Room<ControllerKitchen>();
+        ScrollFood strip = Fridge(kitchen, Solid("Mouth", "Mouth", new Vector3(0, 3, 0), true).transform);
+        GoTo(ControllerKitchen.TABLE);
+        m_Clip.activateObjects();
+        return strip;
+    }
+
+    private static int[] Shown(ScrollFood strip)
+    {
+        return strip.GetComponentsInChildren<Food>().Select(f => f.getIdFood()).OrderBy(id => id).ToArray();
+    }
+
+    [Fact]
+    public void AFoodWithoutIconLeavesTheFridgeAndTheOthersShowOnce()
+    {
+        ScrollFood strip = FridgeAtTable(null, 2);
+        Host.Step();
+        Assert.Equal(new[] { 1, 3, 36 }, Shown(strip));
+    }
+
+    [Fact]
+    public void EatingBringsInTheNextFoodWhenAllFoodsLookAlike()
+    {
+        ScrollFood strip = FridgeAtTable(new CountedSprite { name = "food_same" }, 36, 1, 2, 3);
+        Drag(strip.GetComponentsInChildren<Icon>()[0], new Vector3(0, 3, 0));
+        Host.StepSeconds(1f);
+        Assert.Equal(new[] { 1, 2, 3 }, Shown(strip));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AfterEatingOneOfTwoADropAwayFromTheMouthEatsNothing()
+    {
+        Save.m_inventory.addFood(36);
+        Save.m_hungry = 40;
+        Icon icon = FridgeAtTable(null).GetComponentsInChildren<Icon>()[0];
+        Drag(icon, new Vector3(0, 3, 0));
+        Host.StepSeconds(1f);
+        Drag(icon, new Vector3(-3.4f, -3, 0));
+        Host.StepSeconds(1f);
+        Assert.Equal(60, Save.m_hungry);
+        Assert.Equal(1, Save.m_inventory.fridgeElements().Single(f => f.IdFood == 36).Amount);
     }
 
     [Theory]

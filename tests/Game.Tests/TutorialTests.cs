@@ -132,6 +132,25 @@ public class TutorialTests : GameTest
         AssertNoErrors();
     }
 
+    [Fact]
+    public void ALaterBathActionDoesNotRepeatTheFirstBathStep()
+    {
+        SPermanetVariables.InTutorialMode = true;
+        SPermanetVariables.TutorialState = 3;
+        SGamePackageSave.GetInstance().NeedPlayTutorial = false;
+        SGamePackageSave.GetInstance().lastRoomLoaded = 1;
+        SceneManager.LoadScene("Main");
+        Host.Step(3);
+        Host.Click(m_Prop);
+        Host.StepSeconds(1f);
+        Assert.Equal(4, State);
+        ((ControllerBath)m_Action).endAction();
+        Host.Click(m_Prop);
+        Host.StepSeconds(1f);
+        Assert.Equal(4, State);
+        AssertNoErrors();
+    }
+
     /// <summary>
     /// Leaving a room for a full-screen scene unloads the main screen and the room together; the room controller's
     /// OnDestroy then reaches the main screen's destroyed tweens and throws, as Unity would log it. That stops nothing.
