@@ -173,8 +173,7 @@ public class ControllerRoom : MonoBehaviour
 
         SGameIA.recalculateIAWithAction (SGameIA.SLEEP, false);
 
-        // The wake-up checks run in order and later matches overwrite earlier ones; for example
-        // sleep 70 and activity 70 matches both the second and fourth checks and ends with 2.
+        // Each pair of sleep and activity bands (below 35, 35 to 64, 65 and up) matches one check below.
         if (SGamePackageSave.GetInstance().m_sleep >= 35 && SGamePackageSave.GetInstance().m_activity >= 35 && SGamePackageSave.GetInstance().m_activity < 65)
         {
             animator.SetInteger("wakeUp", 1);
@@ -193,7 +192,7 @@ public class ControllerRoom : MonoBehaviour
             needUp = false;
         }
 
-        if (SGamePackageSave.GetInstance().m_activity >= 65 && SGamePackageSave.GetInstance().m_activity >= 35 && SGamePackageSave.GetInstance().m_sleep < 65)
+        if (SGamePackageSave.GetInstance().m_activity >= 65 && SGamePackageSave.GetInstance().m_sleep >= 35 && SGamePackageSave.GetInstance().m_sleep < 65)
         {
             animator.SetInteger("wakeUp", 2);
             needUp = false;
@@ -413,6 +412,15 @@ public class ControllerRoom : MonoBehaviour
         if(getProp == GUITAR)
         {
             exitGuitar();
+            // Cleared so a later exit, such as the one in OnDestroy, does not put the guitar away again.
+            getProp = null;
+        }
+
+        if(getProp == BED)
+        {
+            // Leaving the bed without lying down ends the bed event here; after wakeUp it is already ended.
+            SFirebaseEvents.GetInstance().endEvent(SFirebaseEvents.FirebaseEventsTime.FE_FEAT_CAMA);
+            getProp = null;
         }
 
         if(getProp == TV)

@@ -22,7 +22,7 @@ public class HeartBehaviour : MonoBehaviour {
 	/// </summary>
 	public void init(){
 		heart.transform.localPosition = Vector3.zero;
-		heart.transform.localRotation = new Quaternion(0, 0, 0, 0);
+		heart.transform.localRotation = Quaternion.identity;
 		heart.transform.localScale = new Vector3 (1, 1, 1);
 		heart.SetActive (false);
 

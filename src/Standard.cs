@@ -242,12 +242,25 @@ public class Standard : MonoBehaviour
         //Desactiva los hijos cuando este comienza
         for (int i = 0; i < transform.childCount; i++)
         {
-            transform.GetChild(i).gameObject.SetActive(false);
+            // The hygiene flies and the heart are children too; they keep their state.
+            if (transform.GetChild(i).gameObject != currentHygieneFliesInstance && transform.GetChild(i).gameObject != heartPref)
+            {
+                transform.GetChild(i).gameObject.SetActive(false);
+            }
         }
         //desactiva los hijos del pocoyoActionCtrl
         for (int i = 0; i < pocoyoAction.transform.childCount; i++)
         {
             pocoyoAction.transform.GetChild(i).gameObject.SetActive(false);
+        }
+        // The caps are hidden too, so only the new one shows.
+        for (int i = 0; i < pocoyo_caps.transform.childCount; i++)
+        {
+            pocoyo_caps.transform.GetChild(i).gameObject.SetActive(false);
+        }
+        for (int i = 0; i < action_pocoyo_caps.transform.childCount; i++)
+        {
+            action_pocoyo_caps.transform.GetChild(i).gameObject.SetActive(false);
         }
         changeCharacter();
         checkStatus();
@@ -339,12 +352,12 @@ public class Standard : MonoBehaviour
     {
         MainScreenCtrl mainScreen = GameObject.Find("Canvas/MainScreen").GetComponent<MainScreenCtrl>();
 
-        HideActionPanel += mainScreen.ShowMainMenu;
-        ShowActionPanel += mainScreen.HideMainMenu;
+        HideActionPanel = mainScreen.ShowMainMenu;
+        ShowActionPanel = mainScreen.HideMainMenu;
 
         talkListener = FindObjectOfType<TalkListen>();
-        EndListenerAction += talkListener.endListen;
-        PlayAudioListenerAction += talkListener.playAudio;
+        EndListenerAction = talkListener.endListen;
+        PlayAudioListenerAction = talkListener.playAudio;
 
         //Conect All Function
         taps = FindObjectOfType<Taps>();
@@ -352,14 +365,14 @@ public class Standard : MonoBehaviour
         // inherit a running tickle or stomach pat.
         taps.endTickles();
         taps.EndPatsOnStomach();
-        endTicklesAction += taps.endTickles;
-        EndHoldAndJumpAction += taps.EndHoldAndJump;
-        EndShakeHandAction += taps.EndShakeHand;
-        EndSneezeAction += taps.EndSneeze;
-        EndPatsOnHeadAction += taps.EndPatsOnHead;
-        EndPatsOnStomachAction += taps.EndPatsOnStomach;
-        endFallInFunnyWayAction += taps.endFallInFunnyWay;
-        endLookAtAction += taps.endLookAt;
+        endTicklesAction = taps.endTickles;
+        EndHoldAndJumpAction = taps.EndHoldAndJump;
+        EndShakeHandAction = taps.EndShakeHand;
+        EndSneezeAction = taps.EndSneeze;
+        EndPatsOnHeadAction = taps.EndPatsOnHead;
+        EndPatsOnStomachAction = taps.EndPatsOnStomach;
+        endFallInFunnyWayAction = taps.endFallInFunnyWay;
+        endLookAtAction = taps.endLookAt;
 
         //Assing the character
         if (talkListener != null && taps != null)
@@ -741,6 +754,7 @@ public class Standard : MonoBehaviour
         {
             animator.SetBool("Normal", false);
             animator.SetBool("Sick", true);
+            animator.SetBool("Tired", false);
             speedPocoyo = speed;
             statusPocoyo = Standard.SICK_POCOYO;
             condition = true;
@@ -751,6 +765,7 @@ public class Standard : MonoBehaviour
         {
 
             animator.SetBool("Normal", false);
+            animator.SetBool("Sick", SGamePackageSave.GetInstance().m_sick);
             animator.SetBool("Tired", true);
             speedPocoyo = speedTired;
             statusPocoyo = Standard.TIRED_POCOYO;

@@ -67,6 +67,7 @@ public class TalkListen : MonoBehaviour
 
     public void AssignStartAction()
     {
+        standard.startActionAction -= Reset;
         standard.startActionAction += Reset;
     }
     private void calibrate()
@@ -135,7 +136,7 @@ public class TalkListen : MonoBehaviour
         }
 
 
-        if (!isListening && !isSpeaking && isAnalyzing && isCalibrated && detectStartActivity() == 1)
+        if (!isListening && !isSpeaking && isAnalyzing && isCalibrated && SPermanetVariables.TalkingModeEnabled && detectStartActivity() == 1)
         {
             stateInfo = animator.GetCurrentAnimatorStateInfo(0);
             if (stateInfo.IsName("Idle"))

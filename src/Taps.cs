@@ -18,6 +18,7 @@ public class Taps : MonoBehaviour
     Ray ray;
     Vector2 position;
     bool isPressed;
+    bool isReleased;
     bool animationStarted;
     int numTicklesTaps;
     void Update()
@@ -36,6 +37,7 @@ public class Taps : MonoBehaviour
             && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0))
         {
             isPressed = true;
+            isReleased = false;
             animationStarted = false;
             if (Input.touchCount > 0)
             {
@@ -59,12 +61,19 @@ public class Taps : MonoBehaviour
             animationStarted = false;
 
         }
+        // A tap released before the 0.3 s delay still gets its reaction, which then ends the press.
+        else if (isPressed && ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended) || Input.GetMouseButtonUp(0)))
+        {
+            isReleased = true;
+        }
     }
     void StartAnimation()
     {
         if (!animationStarted && isPressed)
         {
             animationStarted = true;
+            // No finger is down after an early release, so RestartAnimation must not react again.
+            isPressed = !isReleased;
 
             if (Input.touchCount > 0)
             {
@@ -260,6 +269,7 @@ public class Taps : MonoBehaviour
         animator.SetBool("ShakeLeftHand", false);
         animator.SetBool("Sneeze", false);
         animator.SetBool("FallInAFunny", false);
+        animator.SetBool("LookAt", false);
         SGameIA.recalculateIAWithAction(SGameIA.TICKLES, false);
     }
 

@@ -215,6 +215,47 @@ public class MainScreenTests : MainScreenBase
         Assert.Empty(Host.Errors);
     }
 
+    /// <summary>A second outfit reset (the cheat panel's) shows only the new cap and links each handler once.</summary>
+    [Fact]
+    public void OutfitResetShowsOnlyTheNewCapAndLinksHandlersOnce()
+    {
+        BuildMain(false);
+        Standard pet = BuildPet();
+        for (int i = 0; i < 2; i++)
+        {
+            Child(pet.pocoyo_caps.transform, "Cap" + i);
+            Child(pet.action_pocoyo_caps.transform, "ActionCap" + i);
+        }
+        Activate(pet);
+        Host.Step();
+        foreach (int cap in new[] { 2032, 2033 })
+        {
+            SGamePackageSave.GetInstance().Cap = cap;
+            pet.resetChangeCharacter();
+        }
+        Assert.Equal(new[] { false, true }, pet.pocoyo_caps.transform.Cast<Transform>().Select(c => c.gameObject.activeSelf));
+        Assert.Single(pet.endLookAtAction.GetInvocationList());
+        Assert.Single(pet.startActionAction.GetInvocationList());
+    }
+
+    /// <summary>The pet's animator flags follow the needs: tired, then only sick, then only tired.</summary>
+    [Fact]
+    public void PetStatusKeepsOnlyTheCurrentTiredOrSickFlag()
+    {
+        BuildMain(false);
+        Standard pet = Activate(BuildPet());
+        Host.Step();
+        Animator look = pet.GetComponentInChildren<Animator>();
+        SGamePackageSave save = SGamePackageSave.GetInstance();
+        foreach (bool sick in new[] { false, true, false })
+        {
+            save.m_sick = sick;
+            save.m_hungry = sick ? 50 : 5;
+            SGameIA.SendChangesInParameter(SGameIA.IAProperty.Sick, 1);
+            Assert.Equal((sick, !sick), (look.GetBool("Sick"), look.GetBool("Tired")));
+        }
+    }
+
     /// <summary>Issue 7: a fridge food with no icon (id 99 is not in the food data) leaves the fridge
     /// alone; the food at its strip index (id 0) stays.</summary>
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-public class PettingTests : GameTest
+public class PettingTests : MainScreenBase
 {
     [Theory]
     [InlineData("body", 0, "Tickles", 4)]
@@ -37,6 +37,30 @@ public class PettingTests : GameTest
         Assert.Equal(80 + happiness, SGamePackageSave.GetInstance().m_happiness);
         // TICKLES and PATS each give 2 XP when the previous run is closed.
         Assert.Equal(happiness > 0 ? 2u : 0u, SGamePackageSave.GetInstance().m_LevelPoints);
+        Assert.Empty(Host.Errors);
+    }
+
+    /// <summary>A tap released before its reaction starts gets that one reaction; the reaction's end starts no other.</summary>
+    [Fact]
+    public void QuickTapReactsOnceAndNotAgainAfterTheReactionEnds()
+    {
+        BuildMain(false);
+        Activate(BuildPet());
+        Host.Step();
+        Taps taps = Object.FindObjectOfType<Taps>();
+        taps.animator.SetStateTag("Idle", "Idle");
+        taps.animator.Play("Idle");
+        new GameObject("right_foot").AddComponent<BoxCollider>().tag = "right_foot";
+        Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        Input.SetMouseButton(0, true);
+        Host.Step();
+        Input.SetMouseButton(0, false);
+        Host.StepSeconds(0.4f);
+        Assert.True(taps.animator.GetBool("JumpRight"));
+
+        taps.EndHoldAndJump();
+        Host.StepSeconds(0.5f);
+        Assert.False(taps.animator.GetBool("JumpRight"));
         Assert.Empty(Host.Errors);
     }
 }

@@ -159,4 +159,18 @@ public class TalkBackTests : GameTest
 
         AssertListensAndSpeaksBack();
     }
+
+    /// <summary>Talking mode turned off while the pet already waits for a voice: the voice is not listened to.</summary>
+    [Fact]
+    public void TalkingModeOffWhileWaiting_NothingHeard()
+    {
+        MakeVoice();
+        SPermanetVariables.isMicrophonePermitted = true;
+        BuildPet();
+        Host.StepSeconds(1f);
+        Assert.True(Microphone.IsRecording(null));
+        SPermanetVariables.TalkingModeEnabled = false;
+        Assert.False(StepUntil(() => m_Animator.GetBool("TalkListen"), 4f));
+        Assert.False(SPermanetVariables.TalkingModeEnabled);
+    }
 }
