@@ -187,8 +187,7 @@ public class ClothesPanelCtrl : MonoBehaviour
 
     /// <summary>
     /// Progress is saved before the fade starts. The scene change happens in closeFade once the
-    /// tween finishes. The listener is added on every call, so each press of Close adds another
-    /// one.
+    /// tween finishes. The listener is removed before it is added, so repeated presses load once.
     /// </summary>
     public void Close()
     {
@@ -196,6 +195,7 @@ public class ClothesPanelCtrl : MonoBehaviour
         SSaveLoad.save();
         fade.SetActive(true);
         fade.GetComponent<UIColorTween>().PlayTween();
+        fade.GetComponent<UIColorTween>().OnCompleted.RemoveListener(closeFade);
         fade.GetComponent<UIColorTween>().OnCompleted.AddListener(closeFade);
         SSoundManager.GetInstance().playSoundFX(TypeSound.TP_CLOSE_POPUP);
 

@@ -22,6 +22,7 @@ public class CoinsGemsPanel : MonoBehaviour {
     }
     public elementType type;
     Color initialColor;
+    bool isRemoving;
 
     // Use this for initialization
     void Start () {
@@ -42,7 +43,9 @@ public class CoinsGemsPanel : MonoBehaviour {
 	
     void  startScaleAdd()
     {
-        initialColor = textElement.GetComponent<Text>().color;
+        // A red flash still showing is not taken as the initial colour.
+        if (!isRemoving)
+            initialColor = textElement.GetComponent<Text>().color;
         textElement.GetComponent<UIScaleTween>().PlayTween();
         textElement.GetComponent<Text>().color = Color.green;
         
@@ -58,7 +61,10 @@ public class CoinsGemsPanel : MonoBehaviour {
 
     void startScaleRemove()
     {
-        initialColor = textElement.GetComponent<Text>().color;
+        // Neither a red flash nor a green add run still showing is taken as the initial colour.
+        if (!isRemoving && !isFirstValue)
+            initialColor = textElement.GetComponent<Text>().color;
+        isRemoving = true;
         textElement.GetComponent<UIScaleTween>().PlayTween();
         textElement.GetComponent<Text>().color = Color.red;
         if (type == elementType.ET_COINS)
@@ -74,6 +80,7 @@ public class CoinsGemsPanel : MonoBehaviour {
     }
     void endScaleRemove()
     {
+        isRemoving = false;
         textElement.GetComponent<UIScaleTween>().ReverseTween();
         textElement.GetComponent<Text>().color = initialColor;
     }

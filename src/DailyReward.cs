@@ -129,8 +129,8 @@ public class DailyReward : MonoBehaviour {
 		saveManager.m_DailyRewardCount = countDays;
 		saveManager.m_DailyRewardDone = true;
 
-		// Today's date is saved as text and read back in checkGiftRewarded.
-		saveManager.m_TimeDailyReward = dateCurrent.ToString ();
+		// Today's date is saved as sortable text, which checkGiftRewarded parses in any culture.
+		saveManager.m_TimeDailyReward = dateCurrent.ToString ("s");
 		SSaveLoad.save ();
 
 		Invoke ("hideDailyReward", 1.5f);
@@ -153,8 +153,8 @@ public class DailyReward : MonoBehaviour {
 			resetGiftRewarded();
 			SSaveLoad.save ();
 
-		}else{
-				// Otherwise the reward is offered again and today's gift shakes.
+		}else if(daysFromStart.Days == 1 || !saveManager.m_DailyRewardDone){
+				// A new day, or today's reward not yet collected: it is offered and today's gift shakes.
 				saveManager.m_DailyRewardDone = false;
 
 			activeCurrentGift();

@@ -49,13 +49,13 @@ public class DecorationPanelCrtl : MonoBehaviour
             itemInstance.transform.GetChild(0).gameObject.SetActive(false);
             listItems.Add(itemInstance);
 
-            // Removing while counting up skips the element after each removal; with two adjacent
-            // "NoFX" entries the second survives.
+            // The index steps back after each removal, so adjacent "NoFX" entries all go.
             for (int i = 0; i < listdecoration.Count; i++)
             {
                 if (listdecoration[i].name == "NoFX")
                 {
                     listdecoration.RemoveAt(i);
+                    i--;
                 }
             }
         }

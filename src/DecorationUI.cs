@@ -48,6 +48,7 @@ public class DecorationUI : MonoBehaviour
     private int direction;
     private bool isPressed;
     private bool menuMaximized;
+    private List<EventSystem> hiddenEventSystems = new List<EventSystem>();
     [HideInInspector]
     public bool isDecorationShow;
     [HideInInspector]
@@ -388,6 +389,7 @@ public class DecorationUI : MonoBehaviour
         {
             if (eventSystem != EventSystem.current)
             {
+                hiddenEventSystems.Add(eventSystem);
                 eventSystem.gameObject.SetActive(false);
             }
         }
@@ -465,11 +467,12 @@ public class DecorationUI : MonoBehaviour
 
 	public void HidePopupConfirmationToBuy()
 	{
-		EventSystem[] allEventSystems = GameObject.FindObjectsOfType<EventSystem>();
-		foreach (EventSystem eventSystem in allEventSystems)
+		// The hidden ones are inactive, so FindObjectsOfType would not find them.
+		foreach (EventSystem eventSystem in hiddenEventSystems)
 		{
 			eventSystem.gameObject.SetActive(true);
 		}
+		hiddenEventSystems.Clear();
 
 		PopupConfirmationBuy.SetActive(false);
 	}

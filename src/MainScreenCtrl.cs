@@ -271,7 +271,7 @@ public class MainScreenCtrl : MonoBehaviour {
 		// to 3 that ValueChanged queues.
 		if (isHiden == true && ChangedValues.Contains(-1) == false) {
 			ChangedValues.Add(-1);
-		} else {
+		} else if (isHiden == false) {
 			DoOnLevelUp();
 		}
 	}

@@ -79,6 +79,7 @@ public class ObjDecoration : MonoBehaviour {
     }
 
     void OnMouseUp() {
+        CancelInvoke("CheckIsOnMouseDownBlocked");
         CancelInvoke("PressToMoveObject");
         if (decorationUI && decorationUI.isDecorationShow && objectEnabled) {
             Invoke("UnActiveBounding", .2f);

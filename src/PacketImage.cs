@@ -27,7 +27,7 @@ public class PacketImage : Image
         rectTransform.anchorMax = new Vector2(0f, 1f);
         rectTransform.pivot = new Vector2(0f, 1f);
 
-        if (frameData == null) return;
+        if (frameData == null || this.sprite == null) return;
 
         for(int i = 0 ; i < frameData.frames.Count ; i ++){
             // If names repeat, the last matching frame wins.
@@ -43,7 +43,8 @@ public class PacketImage : Image
         
         rect = GetComponent<RectTransform>();
 
-        // frameData must be set before Awake. Repeated frame names throw on Add.
+        // Without frameData the tables wait for setTexturePacker. Repeated frame names throw on Add.
+        if (frameData == null) return;
         for(int i = 0 ; i < frameData.frames.Count ; i ++){
             spriteSourceSize.Add(frameData.frames[i].name, frameData.frames[i].spriteSourceSize);
             sourceSize.Add(frameData.frames[i].name, frameData.frames[i].sourceSize);

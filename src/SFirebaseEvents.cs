@@ -92,7 +92,21 @@ public class SFirebaseEvents : MonoBehaviour {
 		"TV_3_EPISO_COMPRADOS",
 		"TV_5_EPISO_COMPRADOS",
 		"TV_10_EPISO_COMPRADOS",
-		"TV_ILIM_EPISO_COMPRADOS"
+		"TV_ILIM_EPISO_COMPRADOS",
+		"FEAT_TV",
+		"FEAT_DECORATION",
+		"FEAT_VESTIDOR",
+		"FEAT_GUITARRA",
+		"FEAT_PIANO",
+		"FEAT_DJ",
+		"FEAT_BATERIA",
+		"FEAT_PISTABAILE",
+		"FEAT_CONSTELACION",
+		"FEAT_DUCHA",
+		"FEAT_MESACOMIDA",
+		"FEAT_MARKETCOMIDA",
+		"FEAT_SHOP",
+		"FEAT_CAMA"
 	};
 
 	/// <summary>
@@ -177,14 +191,14 @@ public class SFirebaseEvents : MonoBehaviour {
 		// On the first pause the stored date is now, so the daily events first go out more than 24
 		// hours later.
 		if (_gps.m_DateLastFirebaseEvents == string.Empty) {
-			_gps.m_DateLastFirebaseEvents = System.DateTime.Now.ToString();
+			_gps.m_DateLastFirebaseEvents = System.DateTime.Now.ToString("s");
 		}
 		DateTime now = System.DateTime.Now;
 		DateTime last = DateTime.Parse(_gps.m_DateLastFirebaseEvents);
 		// The stored date only moves forward when the daily events are sent, so they go out at
 		// most once per 24 hours.
 		if (now.Subtract(last).TotalHours > 24) {
-			_gps.m_DateLastFirebaseEvents = now.ToString();
+			_gps.m_DateLastFirebaseEvents = now.ToString("s");
 			if (_gps.m_RemainStarts > 0) {
 				firebaseEvent (SFirebaseEvents.FirebaseEvents.FE_CONSTELACION_ESTRELLASSINCOLOCAR, "SI");
 			} else if (_gps.m_RemainStarts <= 0) {
@@ -273,7 +287,7 @@ public class SFirebaseEvents : MonoBehaviour {
 		if (pauseStatus) {
 			if (SPermanetVariables.isInitializeGame) {
 				Debug.Log("OnApplicationPause " + pauseStatus);
-				SGamePackageSave.GetInstance().m_lastDateConnection = System.DateTime.Now.ToString();
+				SGamePackageSave.GetInstance().m_lastDateConnection = System.DateTime.Now.ToString("s");
 				closeFirebaseEvents ();
 				closeFirebaseEventsTime();
 				Debug.Log("OnApplicationPause 2 " + pauseStatus);

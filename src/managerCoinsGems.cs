@@ -46,14 +46,23 @@ public class managerCoinsGems : MonoBehaviour {
 
 	public void setCoinsGems( GameObject _parent,ShopMainScreenBehaviour.typeElement _type ){
 
+		// A run still playing starts again: its elements get their saved tween settings back and
+		// the count of landed elements restarts.
+		for (int i = 0; i < elementsArray.Count; i++) {
+			elementsArray [i].GetComponent<UIPositionTween> ().From = (Vector2)fromInit[i];
+			elementsArray [i].GetComponent<UIPositionTween> ().To = (Vector2)toInit[i];
+			elementsArray [i].GetComponent<UIPositionTween> ().Ease = easeInit[i];
+			elementsArray [i].GetComponent<UIPositionTween> ().Delay = 0;
+		}
+		countElements = 0;
 		elementsArray.Clear ();
 
 		fromInit.Clear();
 		toInit.Clear ();
 		easeInit.Clear ();
 
-		// Placeholder sprite, kept only when the type is neither coins nor gems.
-		Sprite _sprite = Sprite.Create (new Texture2D(100, 100), new Rect(), new Vector2());
+		// Placeholder sprite, made only when the type is neither coins nor gems.
+		Sprite _sprite = null;
 
 		type = _type;
 
@@ -63,6 +72,8 @@ public class managerCoinsGems : MonoBehaviour {
 			_sprite = coinSprite;
 		} else if (_type == ShopMainScreenBehaviour.typeElement.TE_GEMS) {
 			_sprite = gemSprite;
+		} else {
+			_sprite = Sprite.Create (new Texture2D(100, 100), new Rect(), new Vector2());
 		}
 
 		for (int i = 0; i < this.transform.childCount; i++) {
@@ -76,6 +87,8 @@ public class managerCoinsGems : MonoBehaviour {
 			_el.transform.localPosition = Vector3.zero;
 			_el.GetComponent<Image> ().overrideSprite = _sprite;
 			_el.GetComponent<UIPositionTween> ().PlayTween (false);
+			// Listeners left by a run still playing are dropped first.
+			_el.GetComponent<UIPositionTween> ().OnCompleted.RemoveAllListeners ();
 			// This listener is replaced in expandComplete, so the expand runs it once and the
 			// fly-to-counter then runs hideCoinsGems.
 			_el.GetComponent<UIPositionTween> ().OnCompleted.AddListener( delegate(){

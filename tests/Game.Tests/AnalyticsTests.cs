@@ -75,4 +75,14 @@ public class AnalyticsTests : GameTest
 
         Assert.Equal(new[] { name }, Logged());
     }
+
+    [Fact]
+    public void FeatureEventOfTheEventListIsSent()
+    {
+        FirebaseAnalytics.LoggedEvents.Clear();
+
+        SFirebaseEvents.GetInstance().firebaseEvent(SFirebaseEvents.FirebaseEvents.FE_FEAT_SHOP);
+
+        Assert.Equal(new[] { "FEAT_SHOP" }, Logged());
+    }
 }

@@ -66,4 +66,27 @@ public class DailyRewardTests : MainScreenBase
         Assert.Equal(coins + paid[0], saved.m_Coins);
         Assert.Empty(Host.Errors);
     }
+
+    /// <summary>A day already collected, shown again the same day (the cheat panel's button), offers no second box.</summary>
+    [Fact]
+    public void CollectedDayIsNotOfferedAgainTheSameDay()
+    {
+        SGamePackageSave save = SGamePackageSave.GetInstance();
+        save.m_DailyRewardCount = 1;
+        save.m_DailyRewardDone = true;
+        DailyReward daily = Wire(Make<DailyReward>("Daily"));
+        daily.gifts = Enumerable.Range(1, 5).Select(day =>
+        {
+            DailyRewardGift gift = Wire(Child(daily.transform, "Day" + day).AddComponent<DailyRewardGift>());
+            gift.gameObject.AddComponent<UIShakeTween>();
+            gift.tick.AddComponent<UIScaleTween>().gameObject.AddComponent<UIColorTween>();
+            return gift.gameObject;
+        }).ToArray();
+        Activate(daily);
+        Host.StepSeconds(0.2f);
+
+        Assert.True(save.m_DailyRewardDone);
+        Assert.False(daily.gifts[1].GetComponent<DailyRewardGift>().isGiftActive());
+        Assert.Empty(Host.Errors);
+    }
 }

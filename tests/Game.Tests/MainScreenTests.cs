@@ -147,11 +147,54 @@ public class MainScreenTests : MainScreenBase
     [InlineData(-30)]
     public void CoinsFlyInAndCounterEndsOnNewBalance(int amount)
     {
+        CoinsGemsPanel panel;
+        ShopMainScreenBehaviour shop = BuildFlyIn(out panel);
+
+        shop.setCoins(amount);
+        Host.StepSeconds(3);
+
+        Assert.Equal(200 + amount, SGamePackageSave.GetInstance().m_Coins);
+        Assert.Equal((200 + amount).ToString(), panel.textElement.GetComponent<Text>().text);
+        Assert.Empty(Host.Errors);
+    }
+
+    /// <summary>A second reward while the first fly-in is still in the air restarts it; every coin lands and hides.</summary>
+    [Fact]
+    public void SecondRewardDuringFlyInLandsEveryCoin()
+    {
+        CoinsGemsPanel panel;
+        ShopMainScreenBehaviour shop = BuildFlyIn(out panel);
+
+        shop.setCoins(23);
+        Host.StepSeconds(0.7f);
+        shop.setCoins(23);
+        Host.StepSeconds(3);
+
+        Assert.Empty(Host.Errors);
+        Assert.True(Enumerable.Range(0, 5).All(i => !shop.elementsList[1].transform.GetChild(i).gameObject.activeSelf));
+    }
+
+    /// <summary>An image added before its frame data wakes without error and takes the data later.</summary>
+    [Fact]
+    public void PacketImageTakesFrameDataAfterAwake()
+    {
+        PacketImage image = new GameObject("Image").AddComponent<PacketImage>();
+        TexturePackerFrame.FrameData frame = new TexturePackerFrame.FrameData { name = "frame_1", spriteSourceSize = new Rect(4, -2, 56, 60) };
+        image.setTexturePacker(new TexturePackerFrame { frames = new System.Collections.Generic.List<TexturePackerFrame.FrameData> { frame } });
+        image.sprite = new Sprite { name = "frame_1" };
+        image.OnDidApplyAnimationProperties();
+
+        Assert.Equal(new Vector2(56, 60), ((RectTransform)image.transform).sizeDelta);
+        Assert.Empty(Host.Errors);
+    }
+
+    private ShopMainScreenBehaviour BuildFlyIn(out CoinsGemsPanel panel)
+    {
         Transform holder = new GameObject("Holder").transform;
         ShopMainScreenBehaviour shop = Make<ShopMainScreenBehaviour>("Top");
         Wire(shop, holder);
         shop.coinsPanel.AddComponent<UIScaleTween>();
-        CoinsGemsPanel panel = shop.coinsPanel.AddComponent<CoinsGemsPanel>();
+        panel = shop.coinsPanel.AddComponent<CoinsGemsPanel>();
         panel.textElement = Child(holder, "CoinsText");
         panel.textElement.AddComponent<Text>().gameObject.AddComponent<UIScaleTween>();
         shop.elementsList = new[] { 3, 5, 10 }.Select(n =>
@@ -167,13 +210,7 @@ public class MainScreenTests : MainScreenBase
         Activate(shop);
         Host.Step();
         Assert.Equal("200", panel.textElement.GetComponent<Text>().text);
-
-        shop.setCoins(amount);
-        Host.StepSeconds(3);
-
-        Assert.Equal(200 + amount, SGamePackageSave.GetInstance().m_Coins);
-        Assert.Equal((200 + amount).ToString(), panel.textElement.GetComponent<Text>().text);
-        Assert.Empty(Host.Errors);
+        return shop;
     }
 
     [Fact]
