@@ -36,6 +36,11 @@ public class AnimatedDjTexture : MonoBehaviour {
 	
 	void SetAnimatedTextureOffset()
 	{
+		// OffsetIdx is the animated index; -1, its default, leaves the texture as it is.
+		if(OffsetIdx >= 0)
+		{
+			currentOffset = (int)OffsetIdx;
+		}
 		// Writes only when the index changes; reading Renderer.materials makes instanced copies of
 		// the materials.
 		if(currentOffset != previousOffset)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -95,7 +96,7 @@ public class ControllerPlayGround : MonoBehaviour
     public AudioSource flatRight;
     public AudioClip[] leftClips;
     public AudioClip[] rightClips;
-    private int platePosition;
+    private Queue<int> platePositions = new Queue<int>();
 
     private bool giftBought;
 
@@ -405,7 +406,7 @@ public class ControllerPlayGround : MonoBehaviour
     /// </summary>
     public void PlayPocoyoDJ(int pos)
     {
-        platePosition = pos;
+        platePositions.Enqueue(pos);
         // Integer range 1..3; 0 is the idle value that the end callbacks reset to.
         animator.SetInteger("DJType", Random.Range(1, 4));
         if (pos == 0)
@@ -421,6 +422,7 @@ public class ControllerPlayGround : MonoBehaviour
 
     void endTimePauseFlat()
     {
+        int platePosition = platePositions.Dequeue();
         if (platePosition == 0)
         {
             flatLeft.volume = 1;

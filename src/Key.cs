@@ -54,10 +54,8 @@ public class Key : MonoBehaviour, IPointerDownHandler , IPointerEnterHandler, IP
     // Trigger when mouse exit the key area
     public void OnPointerExit(PointerEventData eventData)
     {
-        if (KeyPressed)
-        {
-            image.sprite = Unpressed;
-        }
+        // Also when the press was released on this key: the release went to the key first pressed.
+        image.sprite = Unpressed;
     }
 
     // Trigger when mouse button is released

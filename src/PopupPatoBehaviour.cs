@@ -100,6 +100,7 @@ public class PopupPatoBehaviour : MonoBehaviour {
     //Launch rewarded video.
     public void launchVideoReward ()
     {
+        isVideoRewardSaw = false;
         // Both handlers are removed together in videoRewardCancel, which fires when the ad closes.
         SAdsManager.GetInstance().m_VideoRewardOK += videoRewardOK;
         SAdsManager.GetInstance().m_VideoRewardClose += videoRewardCancel;

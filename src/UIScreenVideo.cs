@@ -151,6 +151,7 @@ public class UIScreenVideo : MonoBehaviour {
 		this.gemsPopup.GetComponent <PopUpMarketGems> ().noAcceptBuy -= noAcceptBuy;
 
 		this.gemsPopup.SetActive (false);
+		this.currentScreen = ScreenActive.SC_EPISODES;
 	}
 
 	// change to unlimited episodes screen
@@ -192,6 +193,7 @@ public class UIScreenVideo : MonoBehaviour {
 	private void closeInternetPopup() {
 		this.internetPopup.GetComponent <PopUpMarketGems> ().acceptBuy -= closeInternetPopup;
 		this.internetPopup.SetActive (false);
+		this.currentScreen = SGamePackageSave.GetInstance ().m_HasYoutubeUnlimitedEpisodes ? ScreenActive.SC_EPISODESUNLIMITED : ScreenActive.SC_EPISODES;
 	}
 	
 

@@ -81,7 +81,7 @@ public class VideoData : ScriptableObject
 	
 	/// <summary>
 	/// Picks random entries until one not in the watched history is found, records it and returns
-	/// it decoded.
+	/// it decoded. With every entry in the history any entry is taken; an empty list gives "".
 	/// </summary>
 	public string getNewVideoName(UIInfo.VideoLanguage language)
 	{
@@ -102,14 +102,18 @@ public class VideoData : ScriptableObject
 		{
 			videoList = videoJapanese;
 		}
-		// This loop has no exit if the list is empty or every entry is already in the history.
+		if(videoList.Count == 0)
+		{
+			return string.Empty;
+		}
+		bool allSaw = videoList.TrueForAll(x => SGamePackageSave.GetInstance().m_VideoYoutubeSaw.Contains(x.name));
 		while(true)
 		{
 		int rnd = UnityEngine.Random.Range (0, videoList.Count);
 		String key2 = Encoding.ASCII.GetString(videoBytes);	
 		String dec = Decrypt (videoList[rnd].name, key2);
 		String encVideo = videoList[rnd].name;
-		if(!SGamePackageSave.GetInstance().m_VideoYoutubeSaw.Contains(encVideo))
+		if(allSaw || !SGamePackageSave.GetInstance().m_VideoYoutubeSaw.Contains(encVideo))
 		{
 			addVideoSaw(encVideo);
 				return dec;			

@@ -141,7 +141,9 @@ public class VideoYoutube : MonoBehaviour
         videoPlayer.prepareCompleted -= new VideoPlayer.EventHandler(playVideo);
         videoPlayer.Play();
         audioSource.Play();
-        // The end of the clip closes the screen through stopAndClose.
+        // The end of the clip closes the screen through stopAndClose; removed first, as a skip or
+        // close mid-video leaves it added.
+        videoPlayer.loopPointReached -= new VideoPlayer.EventHandler(endVideoPlayed);
         videoPlayer.loopPointReached += new VideoPlayer.EventHandler(endVideoPlayed);
         uiCanvas.SetActive(true);
         if (!SGamePackageSave.GetInstance().m_HasYoutubeUnlimitedEpisodes)
@@ -208,8 +210,8 @@ public class VideoYoutube : MonoBehaviour
         uiCanvas.SetActive(false);
 
         UIInfo.VideoLanguage lang = getLanguage();
-        string video = videoData.getNewVideoName(lang);
-        StartCoroutine(resolver.GetDownloadUrls( FinishLoadingUrls, video, false ));
+        videoID = videoData.getNewVideoName(lang);
+        StartCoroutine(resolver.GetDownloadUrls( FinishLoadingUrls, videoID, false ));
     }
 
     private void cancelPrepareVideoByTime(){

@@ -106,12 +106,14 @@ public class managerCards : MonoBehaviour
             imageCards[3].UID = unlockedFoods[food_i].UID;
 
             // With every disguise owned, slot 4 becomes a second food, removed from the list first
-            // so it differs from slot 3; this needs at least two eligible foods or Range returns 0
-            // on an empty list and indexing throws.
+            // so it differs from slot 3; with only one eligible food both slots get that food.
             if (unlockedDisgueses.Count <= 0)
             {
                 uiCardGame.hasAllDisgueses = true;
-                unlockedFoods.RemoveAt(food_i);
+                if (unlockedFoods.Count > 1)
+                {
+                    unlockedFoods.RemoveAt(food_i);
+                }
                 int food2_i = UnityEngine.Random.Range(0, unlockedFoods.Count);
                 imageCards[4].name = unlockedFoods[food2_i].name;
                 imageCards[4].image = unlockedFoods[food2_i].icon;

@@ -120,4 +120,18 @@ public class AdsTests : ShopTest
         Assert.Equal(noAds ? 0 : 1, InterstitialAd.ShowCount);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void CardGameVideoTappedAgainBeforeTheLifeCame_TheUnshownOneGivesNoLife()
+    {
+        BuildCardGame();
+        Host.Step(2);
+        LifePopup.gameObject.SetActive(true);
+        LifePopup.showPatoVideo(CardUI);
+        LifePopup.launchVideoReward();
+        LifePopup.launchVideoReward();
+        Host.StepSeconds(1.2f);
+        Assert.Equal(1, RewardBasedVideoAd.ShowCount);
+        Assert.Equal("5", Lives);
+    }
 }

@@ -88,4 +88,18 @@ public class CardGameTests : ShopTest
         Assert.False(LifePopup.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void AllDisguisesOwnedAndOneFoodEligible_BothFoodCardsGiveIt()
+    {
+        SGamePackageSave.GetInstance().m_Level = 1;
+        SGamePackageSave.GetInstance().m_inventory.addDisguise(2001);
+        SGamePackageSave.GetInstance().m_inventory.addDisguise(2002);
+        BuildCardGame();
+        Cards.foodData = new FoodDataItem();
+        Cards.foodData.food = new System.Collections.Generic.List<FoodDataItem.FoodItem> { new FoodDataItem.FoodItem { UID = 37, level = 1 } };
+        Host.Step(2);
+        Assert.Equal(37, Cards.imageCards[4].UID);
+        Assert.Empty(Host.Errors);
+    }
 }

@@ -283,4 +283,63 @@ public class EpisodesTests : GameTest
             RequestResolver.Resolutions = resolutions;
         }
     }
+
+    [Fact]
+    public void EveryVideoOfAListWatchedStillGivesOne_AnEmptyListNone()
+    {
+        VideoData data = new VideoData();
+        data.init();
+        data.saveVideoBytes();
+        data.addVideo(1, "ab", UIInfo.VideoLanguage.VL_ENGLISH);
+        string first = data.getNewVideoName(UIInfo.VideoLanguage.VL_ENGLISH);
+        var again = System.Threading.Tasks.Task.Run(() => data.getNewVideoName(UIInfo.VideoLanguage.VL_ENGLISH));
+        Assert.True(again.Wait(5000));
+        Assert.Equal(first, again.Result);
+        Assert.Equal("", data.getNewVideoName(UIInfo.VideoLanguage.VL_SPANISH));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void BackAfterTheGemsOrInternetPopupClosed_LeavesTheScreen(bool gems)
+    {
+        Application.internetReachability = gems ? Application.internetReachability : NetworkReachability.NotReachable;
+        SGameIA.init(Data, new GameObject("Game").AddComponent<RoomTests.NeedsRunner>());
+        BuildTv();
+        if (gems)
+        {
+            m_Screen.showGemsPopup();
+            m_Screen.gemsPopup.GetComponent<PopUpMarketGems>().close();
+        }
+        else
+        {
+            m_Screen.playVideoYoutube();
+            m_Screen.internetPopup.GetComponent<PopUpMarketGems>().confirm();
+        }
+        Input.SetKey(KeyCode.Escape, true);
+        Host.Step();
+        Input.SetKey(KeyCode.Escape, false);
+        Host.Step();
+        Assert.Empty(Host.Errors);
+        Assert.True(m_Screen.fadeCloseScreen.activeSelf);
+    }
+
+    [Fact]
+    public void NextEpisodeStalls_RetryLoadsThatEpisode()
+    {
+        int[] resolutions = RequestResolver.Resolutions;
+        BuildTv();
+        m_Screen.playVideoYoutube();
+        Host.Step(2);
+        VideoPlayer player = m_Video.GetComponent<VideoPlayer>();
+        string first = player.url;
+        RequestResolver.Resolutions = new int[] { 720 };
+        m_Video.nextEpisode();
+        Host.StepSeconds(10.5f);
+        RequestResolver.Resolutions = resolutions;
+        m_Video.retryLoadVideo();
+        Host.Step(2);
+        Assert.True(player.isPlaying);
+        Assert.NotEqual(first, player.url);
+    }
 }

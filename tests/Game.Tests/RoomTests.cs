@@ -396,6 +396,50 @@ public class RoomTests : GameTest
         Assert.Equal("Assets/Scenes/UIGems.unity", SceneManager.GetActiveScene().path);
     }
 
+    [Fact]
+    public void DjBothPlatesTappedInTurn_BothDecksComeBack()
+    {
+        ControllerPlayGround room = Playground();
+        GoTo(ControllerPlayGround.DJ);
+        room.PlayPocoyoDJ(0);
+        Host.StepSeconds(0.5f);
+        room.PlayPocoyoDJ(1);
+        Host.StepSeconds(2f);
+        Assert.Equal(1f, room.flatLeft.volume);
+        Assert.Equal(1f, room.flatRight.volume);
+    }
+
+    [Fact]
+    public void AnimatedDjTextureShowsTheAnimatedOffset()
+    {
+        AnimatedDjTexture deck = new GameObject("Deck", typeof(Renderer)).AddComponent<AnimatedDjTexture>();
+        deck.Offset = new[] { Vector2.zero, new Vector2(0.5f, 0) };
+        deck.OffsetIdx = 1;
+        Host.Step(2);
+        Assert.Equal(0.5f, deck.GetComponent<Renderer>().materials[0].GetTextureOffset("_TextureSample0").x);
+    }
+
+    [Fact]
+    public void PianoKeySlidOntoAndReleasedOnGoesBackUp()
+    {
+        Key[] keys = new Key[2];
+        for (int i = 0; i < 2; i++)
+        {
+            keys[i] = new GameObject("Key" + i, typeof(Image), typeof(AudioSource)).AddComponent<Key>();
+            keys[i].OnPressed = new UnityEngine.Events.UnityEvent();
+            keys[i].Unpressed = new Sprite();
+            keys[i].Pressed = new Sprite();
+        }
+        Host.Step();
+        PointerEventData e = new PointerEventData(EventSystem.current);
+        keys[0].OnPointerDown(e);
+        keys[0].OnPointerExit(e);
+        keys[1].OnPointerEnter(e);
+        keys[0].OnPointerUp(e);
+        keys[1].OnPointerExit(e);
+        Assert.Same(keys[1].Unpressed, keys[1].GetComponent<Image>().sprite);
+    }
+
     // ---- 9: bedroom ----
 
     /// <summary>The bedroom's need bars (the closer) and the lamp's panel and button.</summary>
