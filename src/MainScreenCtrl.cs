@@ -327,6 +327,7 @@ public class MainScreenCtrl : MonoBehaviour {
 		// Deactivate it to show just one time
 		SPermanetVariables.isVideoRewardLauncherd = false;
 
+		isVideoRewardSaw = false;
 		// Callbacks from Ad Video Reward plugin
 		SAdsManager.GetInstance().m_VideoRewardOK += videoRewardOK;
 		SAdsManager.GetInstance().m_VideoRewardClose += videoRewardCancel;

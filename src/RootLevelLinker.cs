@@ -82,25 +82,25 @@ public class RootLevelLinker : MonoBehaviour
             MainScreenCtrl mainscreen = GameObject.Find("Canvas/MainScreen").GetComponent<MainScreenCtrl>();
             
             // Opening the action panel hides the main menu and closing it restores it.
-            s.HideActionPanel += mainscreen.ShowMainMenu;
-            s.ShowActionPanel += mainscreen.HideMainMenu;
+            s.HideActionPanel = mainscreen.ShowMainMenu;
+            s.ShowActionPanel = mainscreen.HideMainMenu;
             
          
             TalkListen t = FindObjectOfType<TalkListen>();
             
-            s.EndListenerAction += t.endListen;
-            s.PlayAudioListenerAction += t.playAudio; 
+            s.EndListenerAction = t.endListen;
+            s.PlayAudioListenerAction = t.playAudio; 
             
             Taps tp = FindObjectOfType<Taps>();
             
-            s.endTicklesAction += tp.endTickles;
-            s.EndHoldAndJumpAction += tp.EndHoldAndJump;
-            s.EndShakeHandAction += tp.EndShakeHand;
-            s.EndSneezeAction += tp.EndSneeze;
-            s.EndPatsOnHeadAction += tp.EndPatsOnHead;
-            s.EndPatsOnStomachAction += tp.EndPatsOnStomach;
-            s.endFallInFunnyWayAction += tp.endFallInFunnyWay;
-            s.endLookAtAction += tp.endLookAt;
+            s.endTicklesAction = tp.endTickles;
+            s.EndHoldAndJumpAction = tp.EndHoldAndJump;
+            s.EndShakeHandAction = tp.EndShakeHand;
+            s.EndSneezeAction = tp.EndSneeze;
+            s.EndPatsOnHeadAction = tp.EndPatsOnHead;
+            s.EndPatsOnStomachAction = tp.EndPatsOnStomach;
+            s.endFallInFunnyWayAction = tp.endFallInFunnyWay;
+            s.endLookAtAction = tp.endLookAt;
 
 
             // This check comes after the handlers above have already used t and tp.

@@ -264,7 +264,7 @@ public class MainScreenTests : MainScreenBase
         Assert.Empty(Host.Errors);
     }
 
-    /// <summary>A second outfit reset (the cheat panel's) shows only the new cap and links each handler once.</summary>
+    /// <summary>A second outfit reset (the cheat panel's) shows only the new cap; resets and room links link each handler once.</summary>
     [Fact]
     public void OutfitResetShowsOnlyTheNewCapAndLinksHandlersOnce()
     {
@@ -277,12 +277,16 @@ public class MainScreenTests : MainScreenBase
         }
         Activate(pet);
         Host.Step();
+        SGamePackageSave.GetInstance().NeedPlayDecorationTutorial = true;
         foreach (int cap in new[] { 2032, 2033 })
         {
             SGamePackageSave.GetInstance().Cap = cap;
             pet.resetChangeCharacter();
+            new GameObject("Room linker").AddComponent<RootLevelLinker>();
         }
+        Host.Step();
         Assert.Equal(new[] { false, true }, pet.pocoyo_caps.transform.Cast<Transform>().Select(c => c.gameObject.activeSelf));
+        Assert.Empty(Host.Errors);
         Assert.Single(pet.endLookAtAction.GetInvocationList());
         Assert.Single(pet.startActionAction.GetInvocationList());
     }
