@@ -1,4 +1,4 @@
-// Job 18, card game: opened from the room's tree, pairs give saved rewards, wrong pairs cost lives, and at
+// Card game: opened from the room's tree, pairs give saved rewards, wrong pairs cost lives, and at
 // no lives a life is offered for gems (no-ads bought) or for a video (AdsTests).
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 19, TV episodes: episodes bought with gems, played through the video stand-ins, and the screen's
+// TV episodes: episodes bought with gems, played through the video stand-ins, and the screen's
 // controls, language choice and error paths.
 using System;
 using System.Reflection;
