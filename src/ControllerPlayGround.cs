@@ -141,8 +141,7 @@ public class ControllerPlayGround : MonoBehaviour
             // Before purchase, the dance flags are set and the buy popup opens over the main
             // screen.
             animator.SetBool("Dance", true);
-            int valueDance = danceSelected;
-            animator.SetInteger("DanceType", valueDance);
+            animator.SetInteger("DanceType", danceSelected);
             if (OpenGiftPopupPrefab != null)
             {
                 btnDance.SetActive(false);
@@ -333,8 +332,7 @@ public class ControllerPlayGround : MonoBehaviour
         // 0 means no dance chosen, so it falls back to the default variant.
         if (animator.GetInteger("DanceType") == 0)
         {
-            int valueDance = danceSelected;
-            animator.SetInteger("DanceType", valueDance);
+            animator.SetInteger("DanceType", danceSelected);
         }
         GameObjectDance.SetActive(true);
     }

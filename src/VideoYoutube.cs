@@ -59,8 +59,7 @@ public class VideoYoutube : MonoBehaviour
         resolver = this.gameObject.GetComponent<RequestResolver>();
         videoPlayer = this.gameObject.GetComponent<VideoPlayer>();
         audioSource = this.gameObject.GetComponent<AudioSource>();
-        UIInfo.VideoLanguage lang = getLanguage();
-        videoID = videoData.getNewVideoName(lang);
+        videoID = videoData.getNewVideoName(getLanguage());
         StartCoroutine(resolver.GetDownloadUrls( FinishLoadingUrls, videoID, false ));
     }
 
@@ -209,8 +208,7 @@ public class VideoYoutube : MonoBehaviour
         videoPlayer.Stop();
         uiCanvas.SetActive(false);
 
-        UIInfo.VideoLanguage lang = getLanguage();
-        videoID = videoData.getNewVideoName(lang);
+        videoID = videoData.getNewVideoName(getLanguage());
         StartCoroutine(resolver.GetDownloadUrls( FinishLoadingUrls, videoID, false ));
     }
 

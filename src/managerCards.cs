@@ -83,8 +83,7 @@ public class managerCards : MonoBehaviour
         if (unlockedDisgueses.Count > 0)
         {
             int clothes = UnityEngine.Random.Range(0, unlockedDisgueses.Count);
-            string name = Translation.GetInstance().getString(clothesData.GetClothesItemById(unlockedDisgueses[clothes]).name);
-            imageCards[4].name = name;
+            imageCards[4].name = Translation.GetInstance().getString(clothesData.GetClothesItemById(unlockedDisgueses[clothes]).name);
             imageCards[4].UID = unlockedDisgueses[clothes];
         }
 
@@ -281,8 +280,7 @@ public class managerCards : MonoBehaviour
         for (int i = numbers.Count - 1; i >= 0; --i)
         {
             int k = UnityEngine.Random.Range(min, numbers.Count);
-            int value = numbers[k];
-            vetor[numbers.Count - 1] = value;
+            vetor[numbers.Count - 1] = numbers[k];
             numbers.RemoveAt(k);
         }
         return vetor;
