@@ -83,8 +83,8 @@ public class managerCards : MonoBehaviour
         if (unlockedDisgueses.Count > 0)
         {
             int clothes = UnityEngine.Random.Range(0, unlockedDisgueses.Count);
-            imageCards[4].name = Translation.GetInstance().getString(clothesData.GetClothesItemById(unlockedDisgueses[clothes]).name);
-            imageCards[4].UID = unlockedDisgueses[clothes];
+            imageCards[(int)CardType.CT_DISGUISES].name = Translation.GetInstance().getString(clothesData.GetClothesItemById(unlockedDisgueses[clothes]).name);
+            imageCards[(int)CardType.CT_DISGUISES].UID = unlockedDisgueses[clothes];
         }
 
         uint level = SGamePackageSave.GetInstance().m_Level;
@@ -100,9 +100,9 @@ public class managerCards : MonoBehaviour
         if (unlockedFoods.Count > 0)
         {
             int food_i = UnityEngine.Random.Range(0, unlockedFoods.Count);
-            imageCards[3].name = unlockedFoods[food_i].name;
-            imageCards[3].image = unlockedFoods[food_i].icon;
-            imageCards[3].UID = unlockedFoods[food_i].UID;
+            imageCards[(int)CardType.CT_FOOD].name = unlockedFoods[food_i].name;
+            imageCards[(int)CardType.CT_FOOD].image = unlockedFoods[food_i].icon;
+            imageCards[(int)CardType.CT_FOOD].UID = unlockedFoods[food_i].UID;
 
             // With every disguise owned, slot 4 becomes a second food, removed from the list first
             // so it differs from slot 3; with only one eligible food both slots get that food.
@@ -114,9 +114,9 @@ public class managerCards : MonoBehaviour
                     unlockedFoods.RemoveAt(food_i);
                 }
                 int food2_i = UnityEngine.Random.Range(0, unlockedFoods.Count);
-                imageCards[4].name = unlockedFoods[food2_i].name;
-                imageCards[4].image = unlockedFoods[food2_i].icon;
-                imageCards[4].UID = unlockedFoods[food2_i].UID;
+                imageCards[(int)CardType.CT_DISGUISES].name = unlockedFoods[food2_i].name;
+                imageCards[(int)CardType.CT_DISGUISES].image = unlockedFoods[food2_i].icon;
+                imageCards[(int)CardType.CT_DISGUISES].UID = unlockedFoods[food2_i].UID;
             }
         }
     }
