@@ -1,5 +1,5 @@
 // Test helpers: each test starts from an empty world, a new game, an unpaid store and a save folder of its own,
-// and plays Unity's part (builds the objects a job touches, steps frames, taps).
+// and plays Unity's part (builds the objects a test touches, steps frames, taps).
 using System;
 using System.Collections.Generic;
 using System.IO;
