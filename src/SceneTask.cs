@@ -37,12 +37,12 @@ public class SceneTask
     public static void StartGameScene(int room, bool force = false)
     {
         // Asking for the room already loaded is ignored unless force is set.
-        if( !force && SGamePackageSave.GetInstance().lastRoomLoaded == (int)room )
+        if( !force && SGamePackageSave.GetInstance().lastRoomLoaded == room )
         {
             return;
         }        
 
-        SGamePackageSave.GetInstance().lastRoomLoaded = (int)room;
+        SGamePackageSave.GetInstance().lastRoomLoaded = room;
         // The old room is unloaded before the new one is added additively, so only one room scene
         // is present.
         ClearMainScene();
