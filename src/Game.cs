@@ -35,7 +35,7 @@ public class Game : MonoBehaviour
             SSaveLoad.save();
             SPermanetVariables.InTutorialMode = true;
             SPermanetVariables.LoadWithPosition = ControllerPlayGround.FOOTBAL;
-            SceneTask.StartGameScene(3, true);
+            SceneTask.StartGameScene((int)SceneTask.Rooms.PLAYGROUND, true);
         }
         else if (lastRoomId > 0)
         {
@@ -43,7 +43,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            SceneTask.StartGameScene(3, true);
+            SceneTask.StartGameScene((int)SceneTask.Rooms.PLAYGROUND, true);
         }
     }
 

@@ -16,22 +16,22 @@ public class SceneTask
 
     public static void StartBathScene(bool force = false)
     {
-        StartGameScene(1, force);
+        StartGameScene((int)Rooms.BATH, force);
     }
 
     public static void StartKitchenScene(bool force = false)
     {
-        StartGameScene(2 ,force);
+        StartGameScene((int)Rooms.KITCHEN ,force);
     }
     
     public static void StartPlayGroundScene(bool force = false)
     {
-        StartGameScene(3, force);
+        StartGameScene((int)Rooms.PLAYGROUND, force);
     }
 
     public static void StartRoomScene(bool force = false)
     {
-        StartGameScene(4, force);
+        StartGameScene((int)Rooms.ROOM, force);
     }
 
     public static void StartGameScene(int room, bool force = false)
