@@ -17,18 +17,18 @@ public class AlphaControl : MonoBehaviour {
         Vector3 viewportPosition = _sr.viewport.InverseTransformPoint(transform.position);
         // Alpha is 1 at the centre, falling to 0 at half the viewport width; e.g. a quarter width
         // off gives 0.5. Beyond that it stays 0.
-        float height = 1 - Mathf.Clamp01(Mathf.Abs(viewportPosition.x / (_sr.viewport.rect.width / 2)));
+        float alpha = 1 - Mathf.Clamp01(Mathf.Abs(viewportPosition.x / (_sr.viewport.rect.width / 2)));
 
         if (back != null)
-            back.color = new Color(back.color.r, back.color.g, back.color.b, height);
+            back.color = new Color(back.color.r, back.color.g, back.color.b, alpha);
 
         if (name != null)
-            name.color = new Color(name.color.r, name.color.g, name.color.b, height);
+            name.color = new Color(name.color.r, name.color.g, name.color.b, alpha);
 
         if (OverText != null)
-            OverText.color = new Color(OverText.color.r, OverText.color.g, OverText.color.b, height);
+            OverText.color = new Color(OverText.color.r, OverText.color.g, OverText.color.b, alpha);
 
         if (Pocoyo != null)
-            Pocoyo.color = new Color(Pocoyo.color.r, Pocoyo.color.g, Pocoyo.color.b, height);
+            Pocoyo.color = new Color(Pocoyo.color.r, Pocoyo.color.g, Pocoyo.color.b, alpha);
     }
 }
