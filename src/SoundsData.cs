@@ -93,8 +93,7 @@ public class SoundsData : ScriptableObject
     {
         for (int i = 0; i < sounds.Count; i++)
         {
-            soundInfo info  = sounds[i];
-            if(info.typeSound.CompareTo(sound) == 0)
+            if(sounds[i].typeSound.CompareTo(sound) == 0)
             {
                 return sounds[i].audio;
             }
