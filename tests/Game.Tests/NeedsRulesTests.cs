@@ -1,4 +1,4 @@
-// The rules the main screen jobs rest on: SGameIA's rule grammar, food bands and offline loss, and the
+// The rules the main screen rests on: SGameIA's rule grammar, food bands and offline loss, and the
 // contents of BoxGift's boxes.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Petting (job 10): a press on a body part, held still (tap) or moved (stroke), starts the reaction and
+// Petting: a press on a body part, held still (tap) or moved (stroke), starts the reaction and
 // its need action.
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Room jobs 5 to 9: a tap on a prop walks the pet there, its room controller runs the action (the clip's events
+// Rooms: a tap on a prop walks the pet there, its room controller runs the action (the clip's events
 // called as the clip would), and the needs, inventory and scenes change.
 using System;
 using System.IO;
@@ -118,7 +118,7 @@ public class RoomTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
-    // ---- 5: walk and go to a prop ----
+    // ---- walk and go to a prop ----
 
     [Fact]
     public void HoldToWalkThenTapAPropRunsItsActionUntilTheClipEnds()
@@ -149,7 +149,7 @@ public class RoomTests : GameTest
         Assert.Equal(xp + 5, Save.m_LevelPoints);
     }
 
-    // ---- 6: kitchen ----
+    // ---- kitchen ----
 
     /// <summary>The fridge strip and its food prefab (amount; the icon and its collider on a child), fed from the fridge inventory.</summary>
     private ScrollFood Fridge(ControllerKitchen kitchen, Transform mouth)
@@ -319,7 +319,7 @@ public class RoomTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
-    // ---- 7: bath ----
+    // ---- bath ----
 
     [Fact]
     public void ShowerWithSpongeAndShowerDragsCleansThePet()
@@ -387,7 +387,7 @@ public class RoomTests : GameTest
         EndedAndPetBack();
     }
 
-    // ---- 8: playground ----
+    // ---- playground ----
 
     private ControllerPlayGround Playground()
     {
@@ -512,7 +512,7 @@ public class RoomTests : GameTest
         Assert.Same(keys[1].Unpressed, keys[1].GetComponent<Image>().sprite);
     }
 
-    // ---- 9: bedroom ----
+    // ---- bedroom ----
 
     /// <summary>The bedroom's need bars (the closer) and the lamp's panel and button.</summary>
     private ControllerRoom Bedroom(out UICloserValues bars)

@@ -1,4 +1,4 @@
-// Job 11, talk back: the pet listens through the microphone (once the microphone dialogs allow it) and
+// Talk back: the pet listens through the microphone (once the microphone dialogs allow it) and
 // speaks the recorded voice back at a raised pitch.
 using System;
 using System.IO;
