@@ -24,7 +24,7 @@ public class RootLevelLinker : MonoBehaviour
 
             // The PlayerPrefs flag makes seeding happen once per room; a missing key reads as 0,
             // so a new install seeds.
-            if ( manager.lastRoomLoaded == 1 && PlayerPrefs.GetInt("room1") == 0 )
+            if ( manager.lastRoomLoaded == (int)SceneTask.Rooms.BATH && PlayerPrefs.GetInt("room1") == 0 )
             {
                 // Defaults are added only when fewer than three decorations are owned; the flag is
                 // set regardless, so a skipped room is never seeded later.
@@ -37,7 +37,7 @@ public class RootLevelLinker : MonoBehaviour
                 }
                 PlayerPrefs.SetInt("room1", 1);
             }
-            else if ( manager.lastRoomLoaded == 2 && PlayerPrefs.GetInt("room2") == 0 )
+            else if ( manager.lastRoomLoaded == (int)SceneTask.Rooms.KITCHEN && PlayerPrefs.GetInt("room2") == 0 )
             {
                 if ( totalDecorations.Count < 3 )
                 {
@@ -48,7 +48,7 @@ public class RootLevelLinker : MonoBehaviour
                 }                
                 PlayerPrefs.SetInt("room2", 1);
             }
-            else if ( manager.lastRoomLoaded == 4 && PlayerPrefs.GetInt("room4") == 0 )
+            else if ( manager.lastRoomLoaded == (int)SceneTask.Rooms.ROOM && PlayerPrefs.GetInt("room4") == 0 )
             {
                 // This room seeds five items, so its threshold is five rather than three.
                 if ( totalDecorations.Count < 5 )
