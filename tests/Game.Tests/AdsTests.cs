@@ -1,4 +1,4 @@
-// Job 20, ads and the video reward: the main screen's video offer (coins or gems), the card game's extra
+// Ads and the video reward: the main screen's video offer (coins or gems), the card game's extra
 // life for a video, and no banner or interstitial once no-ads is bought.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Daily reward (job 17): the main screen opens the 5-day calendar, today's box pays coins then gems, the day
+// Daily reward: the main screen opens the 5-day calendar, today's box pays coins then gems, the day
 // is ticked and saved; a missed day restarts the streak and day 5 gives the day-5 box.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 12, food market: MarketCtrl with its category panels (MarketPanelCtrl) and rows (MarketElementCtrl).
+// Food market: MarketCtrl with its category panels (MarketPanelCtrl) and rows (MarketElementCtrl).
 using System.IO;
 using System.Linq;
 using UnityEngine;

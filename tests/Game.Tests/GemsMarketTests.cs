@@ -1,4 +1,4 @@
-// Job 13, gems market: store prices, the parental gate, buying (unpaid unless the test's store pays),
+// Gems market: store prices, the parental gate, buying (unpaid unless the test's store pays),
 // restoring, the gift box paid in gems, and the welcome/weekend offer on the main screen.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Scenes of the shop, ads and card game jobs, built with the objects their code touches.
+// Scenes of the shop, ads and card game tests, built with the objects their code touches.
 using System;
 using System.Collections.Generic;
 using System.Linq;
