@@ -21,7 +21,7 @@ public class PacketImage : Image
 
     [ContextMenu("SetPoisition")]
     public void SetPosition(){
-        RectTransform rectTransform = ( RectTransform )this.GetComponent<RectTransform>();
+        RectTransform rectTransform = this.GetComponent<RectTransform>();
         // Anchors and pivot go to the top-left corner, which the frame offsets are applied from.
         rectTransform.anchorMin = new Vector2(0f, 1f);
         rectTransform.anchorMax = new Vector2(0f, 1f);
