@@ -160,14 +160,14 @@ public class SFirebaseEvents : MonoBehaviour {
 	}
 
 	public void firebaseEvent (FirebaseEvents _event, int _ialevel) {
-		string tmp = "CUSTOM";
+		string levelBand = "CUSTOM";
 		// Every value lands in one of three buckets: 34 gives MENOR_35, 35 to 64 give MENOR_65,
 		// and 65 or more give MAYOR_65.
-		if (_ialevel < 35) 	tmp = "MENOR_35";
-		else if (_ialevel <65) 	tmp = "MENOR_65";
-		else if (_ialevel >=65) 	tmp = "MAYOR_65";
+		if (_ialevel < 35) 	levelBand = "MENOR_35";
+		else if (_ialevel <65) 	levelBand = "MENOR_65";
+		else if (_ialevel >=65) 	levelBand = "MAYOR_65";
 		
-		firebaseEvent (firebaseEventsName [(int)_event] + tmp);
+		firebaseEvent (firebaseEventsName [(int)_event] + levelBand);
 	}
 
 	private void firebaseEvent(string _event) {
