@@ -1,4 +1,4 @@
-// Job 15, constellations: ConstaletionPanelCtrl with its ConstelationCtrl rows of stars.
+// Constellations: ConstaletionPanelCtrl with its ConstelationCtrl rows of stars.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

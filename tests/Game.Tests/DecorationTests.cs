@@ -1,4 +1,4 @@
-// Job 16, decoration: DecorationUI, DecorationPanelCrtl, DecorationItemInfo, ObjDecoration, InventoryDecorationData
+// Decoration: DecorationUI, DecorationPanelCrtl, DecorationItemInfo, ObjDecoration, InventoryDecorationData
 // and RootLevelLinker, in the playground (room 3) or the bathroom (room 1).
 using System;
 using System.Linq;

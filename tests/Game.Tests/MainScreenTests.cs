@@ -1,5 +1,5 @@
-// Main screen jobs: needs, XP and levels (3), change room (4), coins and gems shown (22), cheat panel (28),
-// and the need bars and fridge strip of issue 7. MainScreenBase builds the Main scene's objects.
+// Main screen: needs, XP and levels, change room, coins and gems shown, cheat panel, the need bars
+// and the fridge strip. MainScreenBase builds the Main scene's objects.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -309,7 +309,7 @@ public class MainScreenTests : MainScreenBase
         }
     }
 
-    /// <summary>Issue 7: a fridge food with no icon (id 99 is not in the food data) leaves the fridge
+    /// <summary>A fridge food with no icon (id 99 is not in the food data) leaves the fridge
     /// alone; the food at its strip index (id 0) stays.</summary>
     [Fact]
     public void FridgeDropsOnlyTheFoodWithoutIcon()

@@ -1,4 +1,4 @@
-// Job 14, wardrobe: ClothesPanelCtrl with its model of the pet (ClothesPocoyo).
+// Wardrobe: ClothesPanelCtrl with its model of the pet (ClothesPocoyo).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
