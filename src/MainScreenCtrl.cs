@@ -237,9 +237,9 @@ public class MainScreenCtrl : MonoBehaviour {
 		homeNotification.SetActive (SGamePackageSave.GetInstance ().m_inventory.HasNewClothes ());
 		clotheBtnNotification.SetActive (SGamePackageSave.GetInstance ().m_inventory.HasNewClothes ());
 
-        // Room 4 is the room GotoRoomTVFeature opens. The TV hint is skipped while that room is
+        // GotoRoomTVFeature opens the living room. The TV hint is skipped while that room is
         // the last one loaded.
-        if (SGamePackageSave.GetInstance().m_TVShowed == false && SGamePackageSave.GetInstance().lastRoomLoaded != 4) {
+        if (SGamePackageSave.GetInstance().m_TVShowed == false && SGamePackageSave.GetInstance().lastRoomLoaded != (int)RoomID.RI_LIVINGROOM) {
             MainNotification.GetComponent<ManagerNotificationPanel>().playTween(ManagerNotificationPanel.notificationType.NT_FEATURETV);
         }
 
@@ -952,7 +952,7 @@ public class MainScreenCtrl : MonoBehaviour {
 			MainNotification.GetComponent<ManagerNotificationPanel>().playTween(ManagerNotificationPanel.notificationType.NT_CLOTHES);
 		}
 
-        if (!SPermanetVariables.InTutorialMode && SGamePackageSave.GetInstance().m_TVShowed == false && SGamePackageSave.GetInstance().lastRoomLoaded != 4) {
+        if (!SPermanetVariables.InTutorialMode && SGamePackageSave.GetInstance().m_TVShowed == false && SGamePackageSave.GetInstance().lastRoomLoaded != (int)RoomID.RI_LIVINGROOM) {
 			MainNotification.GetComponent<ManagerNotificationPanel>().playTween(ManagerNotificationPanel.notificationType.NT_FEATURETV);
 		}
 
@@ -1121,7 +1121,7 @@ public class MainScreenCtrl : MonoBehaviour {
 
 	public void GotoRoomTVFeature()
 	{
-		GotoGameRoom (4);
+		GotoGameRoom ((int)RoomID.RI_LIVINGROOM);
 	}
 
 	private void GoToScreens(TypeScreen screen)
