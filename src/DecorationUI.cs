@@ -480,10 +480,10 @@ public class DecorationUI : MonoBehaviour
 	public void PointerEventTrigger(bool show)
     {
         // The call is delayed by 0.01 s so it runs after the current input event has finished.
-        StartCoroutine(MyFunction(show, 0.01f));
+        StartCoroutine(ShowDecorationAfterDelay(show, 0.01f));
     }
 
-    IEnumerator MyFunction(bool show, float delayTime)
+    IEnumerator ShowDecorationAfterDelay(bool show, float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
         showDecorationInDecorationMode(show);
@@ -764,10 +764,10 @@ public class DecorationUI : MonoBehaviour
 						// The horizontal mouse delta is divided by 3 and subtracted, so the
 						// background moves against the finger. The result is clamped to the range
 						// min_X to max_X.
-						float dy = backGround.transform.localPosition.x - Input.GetAxis("Mouse X") / 3f;
-						dy = Mathf.Max(Mathf.Min(dy, max_X), min_X);
+						float newX = backGround.transform.localPosition.x - Input.GetAxis("Mouse X") / 3f;
+						newX = Mathf.Max(Mathf.Min(newX, max_X), min_X);
 
-						backGround.transform.localPosition = new Vector3(dy, backGround.transform.localPosition.y, backGround.transform.localPosition.z);
+						backGround.transform.localPosition = new Vector3(newX, backGround.transform.localPosition.y, backGround.transform.localPosition.z);
 					}
 					break;
 
