@@ -144,7 +144,6 @@ public class DecorationUI : MonoBehaviour
 
         if (decorationTutorialStep == 1)
         {
-            SGamePackageSave manager = SGamePackageSave.GetInstance();
             // The first tutorial step must happen in the living room. If another room is loaded,
             // go there and call this method again after one second, when the room change should be
             // done.
