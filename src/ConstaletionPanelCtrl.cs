@@ -37,8 +37,8 @@ public class ConstaletionPanelCtrl : MonoBehaviour {
 		// A value above -1 is a constellation index to scroll into view once; it is reset so later
 		// loads start at the default position.
 		if (SPermanetVariables.LoadWithConstelation > -1) {
-			var o = constelations [SPermanetVariables.LoadWithConstelation].gameObject.GetComponent<RectTransform> ();
-			GetComponent<ScrollRectEnsureVisible> ().CenterOnItem (o);
+			var constelationTransform = constelations [SPermanetVariables.LoadWithConstelation].gameObject.GetComponent<RectTransform> ();
+			GetComponent<ScrollRectEnsureVisible> ().CenterOnItem (constelationTransform);
 			SPermanetVariables.LoadWithConstelation = -1;
 		}
 
