@@ -116,14 +116,14 @@ public class DecorationData : TrScriptableObject
 	/// </summary>
 	public List<DecorationItem> getItemsByType(DecorationType type)
 	{
-		List<DecorationItem> temp =  decorationList.FindAll(x => x.type == type);
+		List<DecorationItem> itemsOfType =  decorationList.FindAll(x => x.type == type);
 		List<DecorationItem> decorationsByRoom = new List<DecorationItem>();
 		int currentRoom = SGamePackageSave.GetInstance().lastRoomLoaded - 1;
-		for(int i = 0; i < temp.Count; i++)
+		for(int i = 0; i < itemsOfType.Count; i++)
 		{
-			if( temp[i].scenes[currentRoom] )
+			if( itemsOfType[i].scenes[currentRoom] )
 			{
-				decorationsByRoom.Add(temp[i]);
+				decorationsByRoom.Add(itemsOfType[i]);
 			}
 		}		
 		return decorationsByRoom;
