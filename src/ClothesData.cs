@@ -89,8 +89,7 @@ public class ClothesData : TrScriptableObject
 
     public List<ClothesItem> GetAllClothesItemOfType(ClothesType type)
     {
-        List<ClothesItem> items = clothes.FindAll(x => x.type == type);
-        return items;
+        return clothes.FindAll(x => x.type == type);
     }
 
     /// <summary>
