@@ -40,7 +40,6 @@ namespace UnityEngine
         private static readonly List<GameObject> s_Objects = new List<GameObject>();
         private static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
-        internal static readonly List<Action> s_EndOfFrame = new List<Action>();
 
         static Host()
         {
@@ -60,7 +59,6 @@ namespace UnityEngine
             }
             s_Objects.Clear();
             s_Destroys.Clear();
-            s_EndOfFrame.Clear();
             Errors.Clear();
             Time.time = 0f;
             Time.realtimeSinceStartup = 0f;
@@ -133,11 +131,6 @@ namespace UnityEngine
 
         private static void EndOfFrame()
         {
-            foreach (Action a in s_EndOfFrame.ToList())
-            {
-                s_EndOfFrame.Remove(a);
-                a();
-            }
             foreach (KeyValuePair<Object, float> d in s_Destroys.ToList())
             {
                 if (d.Value <= Time.time)
