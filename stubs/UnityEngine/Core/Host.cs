@@ -161,7 +161,7 @@ namespace UnityEngine
                     {
                         b.m_Invokes.Remove(t);
                     }
-                    if (!Deliver(b, t.MethodName, null, true))
+                    if (!Deliver(b, t.MethodName, null))
                     {
                         Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + t.MethodName + " couldn't be called.");
                     }
@@ -543,7 +543,7 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Deliver(MonoBehaviour b, string name, object value, bool evenIfInactive)
+        internal static bool Deliver(MonoBehaviour b, string name, object value)
         {
             MethodInfo m = FindMethod(b.GetType(), name, value, true);
             if (m == null)
@@ -571,7 +571,7 @@ namespace UnityEngine
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null && !b.m_Destroyed)
                 {
-                    received |= Deliver(b, name, value, false);
+                    received |= Deliver(b, name, value);
                 }
             }
             return received;
@@ -598,7 +598,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in Behaviours())
             {
-                Deliver(b, "OnApplicationPause", paused, false);
+                Deliver(b, "OnApplicationPause", paused);
             }
         }
 
