@@ -79,13 +79,12 @@ namespace UnityEngine
                     return null;
                 }
                 string json = File.ReadAllText(file + ".json");
-                Type assetType = type;
                 JObject o = JObject.Parse(json);
-                if (assetType == typeof(Object) || assetType.IsAbstract)
+                if (type == typeof(Object) || type.IsAbstract)
                 {
                     return null;
                 }
-                ScriptableObject asset = ScriptableObject.CreateInstance(assetType);
+                ScriptableObject asset = ScriptableObject.CreateInstance(type);
                 JsonSerializer.Create(Settings()).Populate(o.CreateReader(), asset);
                 asset.name = name;
                 return asset;
