@@ -46,7 +46,7 @@ public class iTween : MonoBehaviour
     private EaseType m_Ease = EaseType.easeOutExpo;
     private LoopType m_Loop = LoopType.none;
     private bool m_IsLocal = false;
-    private bool m_Started = false;
+    private bool m_Begun = false;
     private float m_Elapsed = 0f;
     private bool m_Forward = true;
     private bool m_Done = false;
@@ -160,9 +160,9 @@ public class iTween : MonoBehaviour
             dt = -m_DelayLeft;
             m_DelayLeft = 0f;
         }
-        if (!m_Started)
+        if (!m_Begun)
         {
-            m_Started = true;
+            m_Begun = true;
             Begin();
         }
         m_Elapsed += dt;
