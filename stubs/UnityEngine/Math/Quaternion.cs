@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        /// <summary>The rotation as Euler angles in degrees, each in 0..360; setting it rebuilds the rotation.</summary>
+        /// <summary>The rotation as Euler angles in degrees, each in 0..360.</summary>
         public Vector3 eulerAngles
         {
             get { return ToEulerDegrees(this); }

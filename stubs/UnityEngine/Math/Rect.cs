@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>A rectangle given by x, y (its minimum corner), width and height; mutable value type.</summary>
+    /// <summary>A rectangle given by x, y (its minimum corner), width and height.</summary>
     [Serializable]
     public struct Rect
     {

@@ -9,7 +9,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>One pointer's event: screen position, movement since the last event, where it was pressed.</summary>
+    /// <summary>One pointer's event: its screen position.</summary>
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
