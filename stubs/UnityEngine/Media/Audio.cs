@@ -2,7 +2,6 @@
 // its samples in memory; a source "plays" on the simulated clock (Time.time): it is playing from Play
 // until Stop, or until the rest of the clip has run at the source's pitch (never ends when looping).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -93,7 +92,6 @@ namespace UnityEngine
         private float m_Time;          // playback position when not running, or at m_StartedAt
         private float m_StartedAt;     // Time.time when the running stretch began
         private bool m_Running;
-        private readonly List<float> m_OneShotEnds = new List<float>();
 
         public float volume = 1f;
         public bool loop;
@@ -149,19 +147,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>True while the clip or a one-shot is running on the simulated clock.</summary>
+        /// <summary>True while the clip is running on the simulated clock.</summary>
         public bool isPlaying
         {
             get
             {
                 Advance();
-                if (m_Running)
-                {
-                    return true;
-                }
-                float now = Time.time;
-                m_OneShotEnds.RemoveAll(end => end <= now);
-                return m_OneShotEnds.Count > 0;
+                return m_Running;
             }
         }
 
@@ -185,7 +177,6 @@ namespace UnityEngine
         {
             m_Running = false;
             m_Time = 0f;
-            m_OneShotEnds.Clear();
         }
 
         /// <summary>Ends a non-looping run once the rest of the clip has played.</summary>
