@@ -50,7 +50,7 @@ public static class Program
 
     private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        s_Path.Add(scene.buildIndex >= 1 && scene.buildIndex <= 4 ? "room " + scene.buildIndex + " (" + scene.name + ")" : scene.name);
+        s_Path.Add(scene.buildIndex >= (int)RoomID.RI_BATHROOM && scene.buildIndex <= (int)RoomID.RI_LIVINGROOM ? "room " + scene.buildIndex + " (" + scene.name + ")" : scene.name);
         if (scene.name == "Intro")
         {
             BuildIntro();
@@ -63,7 +63,7 @@ public static class Program
             game.data = Resources.Load<ParametersDataGame>("data");
             root.SetActive(true);
         }
-        else if (scene.buildIndex >= 1 && scene.buildIndex <= 4)
+        else if (scene.buildIndex >= (int)RoomID.RI_BATHROOM && scene.buildIndex <= (int)RoomID.RI_LIVINGROOM)
         {
             s_RoomLoaded = true;
         }
