@@ -40,7 +40,6 @@ namespace UnityEngine
         private static readonly List<GameObject> s_Objects = new List<GameObject>();
         private static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
-        internal static readonly List<Action> s_EndOfFrame = new List<Action>();
 
         static Host()
         {
@@ -60,7 +59,6 @@ namespace UnityEngine
             }
             s_Objects.Clear();
             s_Destroys.Clear();
-            s_EndOfFrame.Clear();
             Errors.Clear();
             Time.time = 0f;
             Time.realtimeSinceStartup = 0f;
@@ -133,11 +131,6 @@ namespace UnityEngine
 
         private static void EndOfFrame()
         {
-            foreach (Action a in s_EndOfFrame.ToList())
-            {
-                s_EndOfFrame.Remove(a);
-                a();
-            }
             foreach (KeyValuePair<Object, float> d in s_Destroys.ToList())
             {
                 if (d.Value <= Time.time)
@@ -168,7 +161,7 @@ namespace UnityEngine
                     {
                         b.m_Invokes.Remove(t);
                     }
-                    if (!Deliver(b, t.MethodName, null, true))
+                    if (!Deliver(b, t.MethodName, null))
                     {
                         Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + t.MethodName + " couldn't be called.");
                     }
@@ -550,7 +543,7 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Deliver(MonoBehaviour b, string name, object value, bool evenIfInactive)
+        internal static bool Deliver(MonoBehaviour b, string name, object value)
         {
             MethodInfo m = FindMethod(b.GetType(), name, value, true);
             if (m == null)
@@ -578,7 +571,7 @@ namespace UnityEngine
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null && !b.m_Destroyed)
                 {
-                    received |= Deliver(b, name, value, false);
+                    received |= Deliver(b, name, value);
                 }
             }
             return received;
@@ -605,7 +598,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in Behaviours())
             {
-                Deliver(b, "OnApplicationPause", paused, false);
+                Deliver(b, "OnApplicationPause", paused);
             }
         }
 
